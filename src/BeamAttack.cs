@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using ObjectPooling;
 
 /// <summary>
 /// Instant beam: damages every hostile object along the line once, shows the line for 0.1 s, then

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ObjectPooling;
 
 /// <summary>
 /// Straight-flying projectile that hits the first valid target and is returned when it hits or once
@@ -30,7 +29,7 @@ public class ProjectileAttack : SpecialAttack
     /// <param name="direction">발사 방향</param>
     /// <param name="layer">미사일 레이어</param>
     /// <param name="isEnemy">적 여부</param>
-    public void Init(int theme, Vector3 target, float damage, float range, int direction, int layer, bool isEnemy)
+    public void Init(int theme, Vector3 target, float damage, float range, int direction, int layer, bool isEnemy = false)
     {
         hitCount = 0;
         this.theme = theme;

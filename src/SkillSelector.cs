@@ -1,5 +1,4 @@
 using UnityEngine;
-using ObjectPooling;
 
 /// <summary>
 /// Turns a skill id into a pooled skill object placed at the chosen point; skill 4 is a toggle

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ObjectPooling;
 
 /// <summary>
 /// Field that calls TakeSlow every physics step on each layer-10 unit inside it, then plays its

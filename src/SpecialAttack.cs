@@ -1,5 +1,4 @@
 using UnityEngine;
-using ObjectPooling;
 
 /// <summary>
 /// Base for pooled attacks; any onReturn event sends every subscribed attack back to the pool.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ObjectPooling;
 
 /// <summary>
 /// Lobbed shell that flies in an arc toward the target x, then stops and plays its explosion;

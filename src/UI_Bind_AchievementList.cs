@@ -1,5 +1,5 @@
 using UnityEngine;
-using static AchieveInfo;
+using static AchievementsInfo;
 using Firebase.Analytics;
 
 public class UI_Bind_AchievementList : UI_Base

@@ -1,0 +1,40 @@
+/// <summary>
+/// Delegate types of EventManager's hooks, in the order of its fields.
+/// </summary>
+public delegate void ObjectReturnEvent();
+public delegate void EnemyHpDecrease(int value);
+public delegate void AllyHpHeal(int value);
+public delegate void ReinforceUnit(int value, float speedValue);
+public delegate void ReinforceAnimation();
+public delegate void RepairAnimation();
+public delegate void DownHealAnimation();
+public delegate void RepairCastle(float value);
+public delegate void ProbabilityGetGoods();
+public delegate void RefreshGoods();
+public delegate void RefreshSkillTab();
+public delegate void SkillChange();
+public delegate void StartGame(GameLauncher.eGameMode gameMode, int stage);
+public delegate void EndGame(string name);
+public delegate void ChangeGameState(bool boolean);
+public delegate bool GetIsPlayingGame();
+public delegate int GetStageCount();
+public delegate void RefreshIngameUpUI();
+public delegate float[] GetIngameJewel();
+public delegate void RefreshHpBar(int type, float value);
+public delegate bool UseCoin(float coinValue);
+public delegate void AddDictionary(int id);
+public delegate void SkillCostDim(float cost);
+public delegate bool IsNuclearCoolTime();
+public delegate void MannequinCostDim(float[] cost);
+public delegate void ColonyButtonStateChange(int id);
+public delegate bool IsBySynevanMode();
+public delegate void SetBoss(BossObject boss);
+public delegate void RefreshMarker();
+public delegate void JewelCostChecker(float coin);
+public delegate void ResetMannequinCost();
+public delegate float[] ReturnManneCost(int id);
+public delegate void MinusCost(int id);
+public delegate void SoundPlay(int id);
+public delegate int SoundPause();
+public delegate void SoundResume(int id);
+public delegate void SoundStop(int id);

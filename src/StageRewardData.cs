@@ -1,0 +1,5 @@
+public class StageRewardData {
+    public int id;
+    public int stage_level;
+    public int reward_amount;
+}
