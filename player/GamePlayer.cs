@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Reflection;
 using System.Text;
 using UnityEngine;
 
@@ -11,9 +10,9 @@ using UnityEngine;
 /// Does the Unity player's part for this game: builds the App object, registers the scenes and the
 /// prefabs (Scenes.cs), runs frames at 60 a second and acts as the user through text commands:
 ///   wait S | tap PATH | press PATH | press X Y | move PATH | move X Y | release | key escape |
-///   type TEXT | event PATH METHOD [ARG] | pause | resume | show PATH
+///   type TEXT | event PATH METHOD [ARG] | slide PATH VALUE | pause | resume | show PATH
 /// PATH: names joined by '/'; the first is found anywhere (roots first), the next among the children
-/// ("name" or "name(Clone)"; "name#k" the k-th of that name, from 0), else a field of a component
+/// ("name" or "name(Clone)"; "name#k" the k-th of that name, from 0), else a field of the object's first script
 /// ("arrManneBtn[3]"). X Y: screen pixels (1280 x 720, 0 0 at the bottom left).
 /// </summary>
 public partial class GamePlayer
@@ -85,6 +84,10 @@ public partial class GamePlayer
                 if (w.Length > 2) value = int.TryParse(w[2], out var n) ? n : float.TryParse(w[2], NumberStyles.Float, inv, out var f) ? f : w[2];
                 Need(w[0]).SendMessage(w[1], value);
                 break;
+            case "slide":
+                sp = arg.LastIndexOf(' ');
+                Need(arg.Substring(0, sp)).GetComponent<UISlider>().value = float.Parse(arg.Substring(sp + 1), inv);
+                break;
             case "pause": Engine.ApplicationPause(true); break;
             case "resume": Engine.ApplicationPause(false); break;
             case "show": Show(Need(arg), 0); break;
@@ -120,6 +123,7 @@ public partial class GamePlayer
         else
         {
             pointer = Need(arg);
+            if (!pointer.activeInHierarchy) throw new Exception("not shown: " + arg);
             var cam = pointer.transform.root.GetComponent<App>() != null ? UICamera.mainCamera : Camera.main;
             var s = cam.WorldToScreenPoint(pointer.transform.position);
             Input.SetMouse(new Vector3(s.x, s.y, 0));
@@ -145,7 +149,7 @@ public partial class GamePlayer
                 {
                     var t = queue.Dequeue();
                     if (Is(t, name)) found.Add(t.gameObject);
-                    foreach (Transform c in t) queue.Enqueue(c);
+                    for (int i = 0; i < t.childCount; i++) queue.Enqueue(t.GetChild(i));
                 }
                 var active = found.FindAll(g => g.activeInHierarchy);
                 if (active.Count > 0) found = active;
@@ -154,8 +158,8 @@ public partial class GamePlayer
             else
             {
                 var next = (GameObject)null;
-                foreach (Transform c in go.transform)
-                    if (Is(c, name) && k-- == 0) { next = c.gameObject; break; }
+                for (int i = 0; i < go.transform.childCount && next == null; i++)
+                    if (Is(go.transform.GetChild(i), name) && k-- == 0) next = go.transform.GetChild(i).gameObject;
                 go = next ?? Field(go, part);
             }
             if (go == null) return null;
@@ -171,23 +175,18 @@ public partial class GamePlayer
 
     static bool Is(Transform t, string name) => t.name == name || t.name == name + "(Clone)";
 
-    // "field" or "field[i]" of a component on go.
+    // "field" or "field[i]" of the object's (first) script.
     static GameObject Field(GameObject go, string part)
     {
         int b = part.IndexOf('[');
-        string name = b < 0 ? part : part.Substring(0, b);
-        foreach (var c in go.GetComponents<Component>())
-        {
-            var f = c.GetType().GetField(name);
-            if (f == null) continue;
-            object v = f.GetValue(c);
-            if (b >= 0 && v is IList list) v = list[int.Parse(part.Substring(b + 1).TrimEnd(']'))];
-            return v as GameObject ?? (v as Component)?.gameObject;
-        }
-        return null;
+        var c = go.GetComponent(typeof(MonoBehaviour));
+        var f = c?.GetType().GetField(b < 0 ? part : part.Substring(0, b));
+        object v = f?.GetValue(c);
+        if (b >= 0 && v is IList list) v = list[int.Parse(part.Substring(b + 1).TrimEnd(']'))];
+        return v as GameObject ?? (v as Component)?.gameObject;
     }
 
-    // Active objects under go, one a line, with their label text, sprite name and slider value.
+    // Active objects under go, one a line, with their label text, sprite name, hp and slider value.
     static void Show(GameObject go, int depth)
     {
         if (!go.activeInHierarchy) return;
@@ -196,9 +195,13 @@ public partial class GamePlayer
         if (label != null) line.Append(" \"").Append(label.text.Replace("\n", "\\n")).Append('"');
         var sprite = go.GetComponent<UISprite>();
         if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) line.Append(" <").Append(sprite.spriteName).Append('>');
+        var text = go.GetComponent<TextMesh>();
+        if (text != null) line.Append(" \"").Append(text.text).Append('"');
+        var hp = go.GetComponent<TastyCastleObject>();
+        if (hp != null) line.Append(" hp=").Append(hp.hp.ToString("0.#", inv));
         var slider = go.GetComponent<UISlider>();
         if (slider != null) line.Append(" =").Append(slider.value.ToString("0.###", inv));
         Console.WriteLine(line);
-        foreach (Transform c in go.transform) Show(c.gameObject, depth + 1);
+        for (int i = 0; i < go.transform.childCount; i++) Show(go.transform.GetChild(i).gameObject, depth + 1);
     }
 }

@@ -8,7 +8,7 @@ namespace PelviNia.AndroidNativeAudio
 {
     public static class ANAMusic
     {
-        static List<AndroidMediaPlayer> players = new List<AndroidMediaPlayer>();
+        public static readonly List<AndroidMediaPlayer> players = new List<AndroidMediaPlayer>();
 
         // Returns the music's id.
         public static int load(string audioFile, bool playInBackground = false)

@@ -125,7 +125,7 @@ namespace UnityEngine
 
         public static void ApplicationPause(bool paused)
         {
-            foreach (var m in behaviours.ToArray()) if (!m.destroyed && m.go.live) Call(m, Method(m.GetType(), "OnApplicationPause"), paused);
+            foreach (var m in behaviours.ToArray()) if (!m.destroyed && m.go.live) Call(m, "OnApplicationPause", paused);
         }
 
         // ---- objects and lifecycle
@@ -266,28 +266,26 @@ namespace UnityEngine
         }
 
         // ---- messages
-        static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+        static readonly Dictionary<(Type, string), (MethodInfo mi, Type arg)> methods = new Dictionary<(Type, string), (MethodInfo, Type)>();
 
-        static MethodInfo Method(Type type, string name)
+        // Calls the named method (any access, also a base class's) with no argument or one; false if there is none.
+        static bool Call(MonoBehaviour m, string name, object arg = null)
         {
-            if (methods.TryGetValue((type, name), out var found)) return found;
-            for (var t = type; found == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-                foreach (var mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (mi.Name == name && mi.GetParameters().Length <= 1) { found = mi; break; }
-            return methods[(type, name)] = found;
-        }
-
-        static void Call(MonoBehaviour m, string name) => Call(m, Method(m.GetType(), name), null);
-
-        static void Call(MonoBehaviour m, MethodInfo mi, object arg)
-        {
-            if (mi == null) return;
-            var ps = mi.GetParameters();
-            try
+            var key = (m.GetType(), name);
+            if (!methods.TryGetValue(key, out var h))
             {
-                mi.Invoke(m, ps.Length == 0 ? null : new[] { arg ?? (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) });
+                for (var t = key.Item1; h.mi == null && t != typeof(MonoBehaviour); t = t.BaseType)
+                    foreach (var mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        var ps = mi.GetParameters();
+                        if (mi.Name == name && ps.Length <= 1) { h = (mi, ps.Length == 0 ? null : ps[0].ParameterType); break; }
+                    }
+                methods[key] = h;
             }
+            if (h.mi == null) return false;
+            try { h.mi.Invoke(m, h.arg == null ? null : new[] { arg ?? (h.arg.IsValueType ? Activator.CreateInstance(h.arg) : null) }); }
             catch (Exception e) { Fail(e is TargetInvocationException t ? t.InnerException : e); }
+            return true;
         }
 
         internal static void Fail(Exception e)
@@ -300,8 +298,8 @@ namespace UnityEngine
         {
             if (go.destroyed || !go.activeInHierarchy) return;
             bool any = false;
-            foreach (var c in go.comps.ToArray())
-                if (c is MonoBehaviour m && !m.destroyed && Method(m.GetType(), name) is MethodInfo mi) { any = true; Call(m, mi, arg); }
+            for (int i = 0; i < go.comps.Count; i++)
+                if (go.comps[i] is MonoBehaviour m && !m.destroyed) any |= Call(m, name, arg);
             if (!any && require) Debug.LogError("SendMessage " + name + " has no receiver!");
         }
 

@@ -115,17 +115,19 @@ namespace UnityEngine
                 rb.velocity += gravity * rb.gravityScale * dt;
                 rb.transform.position += (Vector3)(rb.velocity * dt);
             }
-            var live = Engine.colliders.FindAll(Live);
-            var boxes = live.ConvertAll(c => { c.Bounds(out var mn, out var mx); return (mn, mx); });
+            var box = Engine.colliders.FindAll(Live).ConvertAll(c => { c.Bounds(out var mn, out var mx); return (c, mn, mx); });
+            box.Sort((p, q) => p.mn.x.CompareTo(q.mn.x));
             var now = new Dictionary<long, (Collider2D, Collider2D)>();
-            for (int i = 0; i < live.Count; i++)
-                for (int j = i + 1; j < live.Count; j++)
+            for (int i = 0; i < box.Count; i++)
+            {
+                var (a, amn, amx) = box[i];
+                for (int j = i + 1; j < box.Count && box[j].mn.x < amx.x; j++)
                 {
-                    var (a, b) = (live[i], live[j]);
-                    if ((a.isTrigger || b.isTrigger) && boxes[i].mn.x < boxes[j].mx.x && boxes[j].mn.x < boxes[i].mx.x
-                        && boxes[i].mn.y < boxes[j].mx.y && boxes[j].mn.y < boxes[i].mx.y)
+                    var (b, bmn, bmx) = box[j];
+                    if ((a.isTrigger || b.isTrigger) && amn.x < bmx.x && amn.y < bmx.y && bmn.y < amx.y)
                         now[a.id < b.id ? (long)a.id << 32 | (uint)b.id : (long)b.id << 32 | (uint)a.id] = (a, b);
                 }
+            }
             var before = pairs;
             pairs = now;
             foreach (var p in now) Trigger(p.Value, before.ContainsKey(p.Key) ? "OnTriggerStay2D" : "OnTriggerEnter2D");
