@@ -271,10 +271,11 @@ public partial class GamePlayer
 
     void MakeSkill(int id, Type type)
     {
-        var go = Battle("Skill", string.Format("Skill_{0:00}", id), id == 4 ? 26 : id == 10 ? 13 : 2, id == 4 ? 6 : id == 10 ? 8 : 2, 0, 0, typeof(Animation));
+        var go = Battle("Skill", string.Format("Skill_{0:00}", id), id == 4 ? 26 : id == 10 ? 13 : 2, id == 4 ? 6 : id == 10 ? 8 : 2, id == 4 ? 27 : 0, id == 4 ? -1 : 0, typeof(Animation));
         if (id == 0 || id == 99) go.AddComponent<Rigidbody2D>().gravityScale = 0;
         foreach (var child in id == 0 || id == 99 ? new[] { "pung", "bomb" } : id == 9 ? new[] { "gra2" } : id == 10 ? new[] { "nuclearTarget" } : new string[0])
             New(child, go.transform).SetActive(child != "bomb");
+        // The shelling field is placed at the origin; its box covers the battlefield.
         if (id == 4) go.layer = (int)eLayer.SKILL;
         if (id == 10)
         {

@@ -77,7 +77,7 @@ namespace UnityEngine
                 float t = Math.Min(Slab(o, dir, min - new Vector2(r, 0), max + new Vector2(r, 0)), Slab(o, dir, min - new Vector2(0, r), max + new Vector2(0, r)));
                 if (r > 0)
                     foreach (var k in new[] { min, max, new Vector2(min.x, max.y), new Vector2(max.x, min.y) }) t = Math.Min(t, Circle(o, dir, k, r));
-                if (t <= dist) hits.Add(new RaycastHit2D { collider = c, distance = t, point = o + dir * t });
+                if (t <= dist && t < float.PositiveInfinity) hits.Add(new RaycastHit2D { collider = c, distance = t, point = o + dir * t });
             }
             hits.Sort((a, b) => a.distance != b.distance ? a.distance.CompareTo(b.distance) : a.transform.position.z.CompareTo(b.transform.position.z));
             return hits;
