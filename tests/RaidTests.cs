@@ -33,16 +33,14 @@ public class RaidTests : BattleTest
             case 2:
                 // Unit 4 (Blacksmith): its mannequin button loses the lock; unit 5's keeps it.
                 Assert.Equal("대장장이", Label("UI_Popup_ColonyClear/charaName"));
-                Run("tap UI_Popup_ColonyClear/toLobbyButton");
-                Run("tap UI_LobbyMenu/stageButton");
+                Run("tap UI_Popup_ColonyClear/toLobbyButton", "tap UI_LobbyMenu/stageButton");
                 Assert.False(Find("UI_InCastle/arrManneBtn[4]/lockObject").activeSelf);
                 Assert.True(Find("UI_InCastle/arrManneBtn[5]/lockObject").activeSelf);
                 break;
             case 12:
                 // Skill 11 (continuous shelling): a fifth skill in the upgrade tab 2.
                 Assert.Equal("지속 포격", Label("UI_Popup_ColonyClear/skillName"));
-                Run("tap UI_Popup_ColonyClear/toLobbyButton");
-                Run("tap UI_LobbyMenu/upgradeButton");
+                Run("tap UI_Popup_ColonyClear/toLobbyButton", "tap UI_LobbyMenu/upgradeButton");
                 Assert.Equal(5, Find("UI_Popup_Upgrade/arrGridList[2]").transform.childCount);
                 break;
         }

@@ -4,9 +4,11 @@ using Xunit;
 /// <summary>Stage play with chosen skills; world x, y shows at screen 640 + 100(x - 20), 360 + 100y (outside view).</summary>
 public abstract class BattleTest : GameTest
 {
-    protected void Stage(int[] skills, int startCoinLevel = 0)
+    // Starts stage 1 with the skills equipped (as the upgrade popup's drag does) and a start-coin level.
+    protected void Stage(int[] skills = null, int startCoinLevel = 0)
     {
         StartToLobby();
+        skills = skills ?? new[] { 0, 1, 2, 3 };
         User.equip_skill_1 = skills[0]; User.equip_skill_2 = skills[1]; User.equip_skill_3 = skills[2]; User.equip_skill_4 = skills[3];
         DataManager.Instance.upgradeInfoList[18].upgrade_level = startCoinLevel;
         Run("tap UI_LobbyMenu/stageButton", "tap UI_Popup_StageThemeInfo/closeBtn");
@@ -22,7 +24,7 @@ public abstract class BattleTest : GameTest
 
     protected string Coin => Label("UI_InGame/goldLabel");
     protected bool Dim(int slot) => Shown("UI_OutCastle/Skill_btn#" + slot + "/dimObject");
-    protected static string At(float x, float y) => $"{640 + 100 * (x - 20)} {360 + 100 * y}";
+    protected static string At(float x, float y) => System.FormattableString.Invariant($"{640 + 100 * (x - 20)} {360 + 100 * y}");
     protected void Aim(int slot, float x, float y) => Run("press UI_OutCastle/Skill_btn#" + slot, "move " + At(x, y), "release");
 }
 
@@ -31,9 +33,9 @@ public class SkillTests : BattleTest
     [Fact]
     public void TappedSkillChargesItsCostAndButtonsDimWhenCoinIsShort()
     {
-        Stage(new[] { 0, 1, 2, 3 });
+        Stage();
         var castle = Get<Castle>("AllyCastle");
-        castle.TakeDamage(0, 100);
+        castle.TakeDamage(0, 100); // an enemy's hit
         Run("tap UI_OutCastle/Skill_btn#2");
         // Castle repair: 10% of the castle's 500 hp for 80 coins.
         Assert.Equal(450, castle.hp);
@@ -79,7 +81,7 @@ public class SkillTests : BattleTest
     [Fact]
     public void PositionedSkillIsDraggedIntoTheAreaAndChargedOnRelease()
     {
-        Stage(new[] { 0, 1, 2, 3 });
+        Stage();
         var enemy = Unit(102, 22, -1);
         Run("press UI_OutCastle/Skill_btn#0", "move " + At(22, 2));
         Assert.Equal("notset", Get<UISprite>("UI_OutCastle/setRange").spriteName);

@@ -55,6 +55,20 @@ public class StageRuleTests : StageTest
     }
 
     [Fact]
+    public void MannequinButtonBuildsNothingWithoutEnoughJewels()
+    {
+        Play(1);
+        Run("tap UI_InGame/changeBtn");
+        Build(1);
+        Build(1);
+        // 100 - 40 - 50 leaves 10 brown jewels for a cook now costing 60: the button dims.
+        Assert.True(Shown("UI_InCastle/arrManneBtn[1]/dimObject"));
+        Build(1);
+        Assert.Equal("10", Label("UI_InGame/brownLabel"));
+        Assert.Equal("2", Label("UI_InCastle/unitGrid/UI_UnitList/label"));
+    }
+
+    [Fact]
     public void CoinIncomeStopsAtTwiceTheStartCoin()
     {
         Play(1);

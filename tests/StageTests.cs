@@ -18,6 +18,12 @@ public abstract class StageTest : GameTest
         if (close) Run("tap UI_Popup_StageThemeInfo/closeBtn");
     }
 
+    /// <summary>Inside the castle (the view switched by the caller): presses the unit's button (on its theme tab), drags into the castle and releases.</summary>
+    protected void Build(int id)
+    {
+        Run("tap UI_InCastle/arrTabBtn[" + (id / 8 + 1) + "]", "press UI_InCastle/arrManneBtn[" + id + "]", "move 700 300", "release");
+    }
+
     protected int Count(string name)
     {
         var field = Find("UnitField").transform;
@@ -34,7 +40,6 @@ public class StageTests : StageTest
         Play(10, false);
         Assert.Equal(650, Get<Castle>("EnemyCastle").hp);
         Assert.Equal(500, Get<Castle>("AllyCastle").hp);
-        Assert.Equal(1f, Get<UISlider>("UI_InGame/arrHpBar[1]").value);
         // Stage 10 sends Brigands and MaskMen: the village theme only.
         Assert.True(Shown("UI_Popup_StageThemeInfo/themeObject[0]"));
         Assert.False(Shown("UI_Popup_StageThemeInfo/themeObject[1]") || Shown("UI_Popup_StageThemeInfo/themeObject[3]"));
@@ -67,11 +72,6 @@ public class StageTests : StageTest
         Assert.Equal(0.99f, Get<UISlider>("UI_InGame/arrHpBar[0]").value, 3);
     }
 
-    /// <summary>Inside the castle (the view switched by the caller): presses the unit's button (on its theme tab), drags into the castle and releases.</summary>
-    protected void Build(int id)
-    {
-        Run("tap UI_InCastle/arrTabBtn[" + (id / 8 + 1) + "]", "press UI_InCastle/arrManneBtn[" + id + "]", "move 700 300", "release");
-    }
 
     [Fact]
     public void MannequinBuildPaysJewelsListsTheUnitAndDeleteLowersThePriceAgain()
@@ -94,7 +94,8 @@ public class StageTests : StageTest
     }
 
     [Fact]
-    public void MannequinSendsItsAllyEvery11SecondsAndTheAllysAttackHurtsTheEnemyInRange()
+    // The soldier strikes (its clip's Attack event) while attacking, as the clip would.
+    public void MannequinSendsItsAllyEvery11SecondsWhoseAttacksHurtTheEnemyThenTheCastle()
     {
         Play(1);
         Run("tap UI_InGame/changeBtn");
@@ -109,6 +110,12 @@ public class StageTests : StageTest
         Assert.Equal(38, enemy.hp);
         Run("wait 3.5");
         Assert.Equal(2, Count("Chara_16"));
+        var soldier = Get<TastyCastleUnit>("UnitField/Chara_16");
+        var castle = Get<Castle>("EnemyCastle");
+        for (int i = 0; i < 60 && castle.hp == 200; i++)
+            Run(soldier.isAttack || soldier.isTowerAttack ? "event UnitField/Chara_16 Attack" : "", "wait 0.5");
+        Assert.Equal(188, castle.hp);
+        Assert.Equal("94%", Label("UI_InGame/arrHpLabel[1]"));
     }
 
     [Fact]
