@@ -40,6 +40,9 @@ public class StageTests : StageTest
         Play(10, false);
         Assert.Equal(650, Get<Castle>("EnemyCastle").hp);
         Assert.Equal(500, Get<Castle>("AllyCastle").hp);
+        // The battle music takes over from the lobby's.
+        Assert.True(PelviNia.AndroidNativeAudio.ANAMusic.players[^1].AndroidJavaObject.isPlaying);
+        Assert.False(PelviNia.AndroidNativeAudio.ANAMusic.players[^2].AndroidJavaObject.isPlaying);
         // Stage 10 sends Brigands and MaskMen: the village theme only.
         Assert.True(Shown("UI_Popup_StageThemeInfo/themeObject[0]"));
         Assert.False(Shown("UI_Popup_StageThemeInfo/themeObject[1]") || Shown("UI_Popup_StageThemeInfo/themeObject[3]"));
