@@ -18,7 +18,6 @@ using UnityEngine;
 public partial class GamePlayer
 {
     static readonly CultureInfo inv = CultureInfo.InvariantCulture;
-    static UICamera uiCamera;
     GameObject pointer;
 
     public bool Quit => Application.quitCalled;
@@ -26,8 +25,6 @@ public partial class GamePlayer
     /// <summary>Starts the game afresh with its save folder (Application.persistentDataPath).</summary>
     public void Start(string saveDir)
     {
-        // A UICamera of an earlier start would stay first in NGUI's list.
-        if (uiCamera) uiCamera.enabled = false;
         Engine.Reset();
         App.Instance = null;
         DataManager.Instance = null;

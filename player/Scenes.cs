@@ -91,7 +91,7 @@ public partial class GamePlayer
         var cam = Cam("UI Camera", go.transform);
         cam.orthographicSize = 360;
         cam.transform.localPosition = new Vector3(0, 1000, -100);
-        uiCamera = cam.gameObject.AddComponent<UICamera>();
+        cam.gameObject.AddComponent<UICamera>();
     }
 
     void BuildIngame()
