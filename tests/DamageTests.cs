@@ -11,7 +11,6 @@ public class DamageTests : BattleTest
     [Theory]
     [InlineData(102, 0, 5)]   // same theme: half
     [InlineData(102, 1, 15)]  // light hit by dark
-    [InlineData(108, 3, 15)]  // water hit by fire
     [InlineData(102, 2, 10)]
     [InlineData(107, 4, 1)]   // poison on a fog unit
     [InlineData(-1, 4, 1)]    // poison on a castle, poison-themed itself

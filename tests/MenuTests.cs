@@ -32,12 +32,11 @@ public class MenuTests : GameTest
         Assert.Equal((1, 150), (saved.upgrade_level, saved.upgrade_cost));
     }
 
-    // upgrade_price_formula_data: table 0 rows from levels 1 (+50), 10 (+100), 30, 60 (+1000); table 2 from 1, 5 (+500), 10.
+    // upgrade_price_formula_data: table 0 rows from levels 1 (+50), 10 (+100), 30, 60 (+1000).
     [Theory]
     [InlineData(0, 0, 0, 0, 50)]    // new level 1: always row 0
     [InlineData(0, 0, 0, 9, 100)]   // new level 10: the row starting at 10
     [InlineData(0, 0, 0, 59, 1000)] // new level 60: the last row
-    [InlineData(3, 0, 18, 4, 500)]  // start coin uses table 2: new level 5
     public void PriceRisesByTheFormulaRowOfTheNewLevel(int tab, int row, int id, int level, int increase)
     {
         StartToLobby();

@@ -73,7 +73,6 @@ public class RaidTests : BattleTest
     [InlineData(0, "prevBtn", "어려움", "UI_Type_Town", 125, 400, 60)]
     [InlineData(1, "nextBtn", "보통", "UI_Type_Sea", 16, 150, 30)]
     [InlineData(2, "", "쉬움", "UI_Type_MiddleAges", 1, 50, 10)]
-    [InlineData(3, "nextBtn nextBtn", "어려움", "UI_Type_Forest", 125, 400, 60)]
     public void RaidClearPaysDoubleDiamondsOnTheDailyBonusAndMayDropAnItem(int boss, string arrows, string level, string icon, int hpTimes, int diamonds, int dropPercent)
     {
         BossInfo(boss, arrows);

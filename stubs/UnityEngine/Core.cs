@@ -107,10 +107,10 @@ namespace UnityEngine
     public class TextAsset : Object { public string text { get; internal set; } }
     public class AudioClip : Object { }
 
-    public enum TouchScreenKeyboardType { Default, NumberPad = 4 }
+    public enum TouchScreenKeyboardType { NumberPad = 4 }
     public class TouchScreenKeyboard
     {
-        public enum Status { Visible, Done, Canceled }
+        public enum Status { Visible, Done }
         public static TouchScreenKeyboard lastOpened; // stand-in: the keyboard the player types into
         public string text;
         public Status status;

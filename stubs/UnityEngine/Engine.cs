@@ -337,7 +337,7 @@ namespace UnityEngine
             => invokes.Add(new Inv { m = m, name = name, at = Time.Now + time, rate = rate });
 
         // ---- Instantiate: copy the tree, then point references inside it at the copies
-        internal static Object Clone(Object original, Transform parent, Vector3? position, Quaternion rotation)
+        internal static Object Clone(Object original)
         {
             var src = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
@@ -347,9 +347,7 @@ namespace UnityEngine
                 foreach (var f in Fields(c.GetType(), true)) f.SetValue(map[c], Remap(f.GetValue(c), map));
             copy.name = src.name + "(Clone)";
             var t = copy.transform;
-            if (position != null) { t.localPosition = position.Value; t.localRotation = rotation; }
-            else if (parent == null) { t.localPosition = src.transform.position; t.localRotation = src.transform.rotation; }
-            if (parent != null) { t.p = parent; parent.children.Add(t); }
+            t.localPosition = src.transform.position; t.localRotation = src.transform.rotation;
             RegisterTree(copy);
             if (copy.live) Activate(copy);
             return (Object)map[original];

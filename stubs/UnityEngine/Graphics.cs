@@ -46,7 +46,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled = true;
-        public int sortingOrder;
         public Material sharedMaterial = new Material();
     }
 
