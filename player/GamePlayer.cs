@@ -121,6 +121,15 @@ public partial class GamePlayer
         {
             pointer = Need(arg);
             if (!pointer.activeInHierarchy) throw new Exception("not shown: " + arg);
+            // The finger lands on the topmost shown collider there: a shown child at the object's place
+            // whose collider only covers it (no button of its own, as the lock over a unit button) takes it.
+            var t = pointer.transform;
+            for (int i = 0; i < t.childCount; i++)
+            {
+                var c = t.GetChild(i);
+                if (c.gameObject.activeInHierarchy && c.GetComponent<Collider>() != null && c.GetComponent<UIButton>() == null && c.position == t.position)
+                    pointer = c.gameObject;
+            }
             var cam = pointer.transform.root.GetComponent<App>() != null ? UICamera.mainCamera : Camera.main;
             var s = cam.WorldToScreenPoint(pointer.transform.position);
             Input.SetMouse(new Vector3(s.x, s.y, 0));

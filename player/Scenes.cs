@@ -404,6 +404,8 @@ public partial class GamePlayer
         foreach (var m in scripts) if (m != null && m.GetType().Assembly == game) Fill(m, i);
         if (go.GetComponent<Provoke>() is Provoke provoke) provoke.GetComponent<BoxCollider2D>().isTrigger = true;
         if (field == "explosion") Box(go, 3, 3, 0, 0).isTrigger = true;
+        // The lock sprite over a unit button catches the touch.
+        if (field == "lockObject" && owner is UI_Bind_MannequinButton) go.AddComponent<BoxCollider>();
         return type == typeof(GameObject) ? go : comp;
     }
 

@@ -94,6 +94,11 @@ public class StageTests : StageTest
         Assert.Equal(0, Find("UI_InCastle/unitGrid").transform.childCount);
         Assert.Equal("40", Label("UI_InCastle/arrManneBtn[1]/arrCostObject[0]/arrCostLabel[0]"));
         Assert.Equal("60", Label("UI_InGame/brownLabel"));
+        // Until colony 2 is cleared the Blacksmith's lock lies over his button and takes the press.
+        Run("tap UI_InCastle/changeBtn");
+        Build(4);
+        Assert.False(Shown("mannequin"));
+        Assert.Equal("60", Label("UI_InGame/brownLabel"));
     }
 
     [Fact]
