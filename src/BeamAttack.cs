@@ -18,6 +18,7 @@ public class BeamAttack : SpecialAttack
     public void Init(int theme, Vector3 beamPosition, Vector3 target, float damage, float range, int layer)
     {
         beamRoutine = null;
+        this.theme = theme;
         this.beamPosition = beamPosition;
         this.range = range;
         this.attackDamage = damage;

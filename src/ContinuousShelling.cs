@@ -31,9 +31,7 @@ public class ContinuousShelling : Skill
         // Damage is skill value 1 times skill value 11 as a percent; for example, 100 at 50 gives
         // 50.
         attackDamage = DataManager.Instance.GetSkillCalculateValueByInt(1) * (DataManager.Instance.GetSkillCalculateValueByInt(11) / 100.0f);
-        // The scale is multiplied on each Init, so a pooled instance's pung grows every time it is
-        // reused.
-        transform.Find("pung").localScale *= range;
+        transform.Find("pung").localScale = Vector3.one * range;
 
         transform.Find("bomb").gameObject.SetActive(true);
 

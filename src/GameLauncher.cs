@@ -2319,7 +2319,7 @@ public class GameLauncher : MonoBehaviour
 
 
         //item drop
-        if (synevanDatas[bossDifficulty].reward_item_gain_persentage > rand)
+        if (synevanDatas[bossDifficulty].reward_item_gain_persentage >= rand)
         {
             List<int> dropItemNumber = DataManager.Instance.GetDropItemList(bossTheme);
             // An empty drop list gives diamonds only.

@@ -568,12 +568,12 @@ public class TastyCastleUnit : TastyCastleObject
         // Gives 0.01 to 100.01. percent 5 succeeds about 5% of the time.
         float instantKillRate = UnityEngine.Random.Range(0.01f, 100.01f);
 
-        // The collider is not disabled here, unlike the death in TakeDamage.
         if (instantKillRate <= percent)
         {
             if (isDie == false)
             {
                 isDie = true;
+                colliderBox.enabled = false;
 
                 Die();
             }
@@ -582,8 +582,7 @@ public class TastyCastleUnit : TastyCastleObject
 
     public void Die()
     {
-        // The kill is counted for id > 100, so id 100 itself is not counted.
-        if (id > 100)
+        if (id >= 100)
         {
             transform.root.GetComponent<GameLauncher>().killCount++;
         }

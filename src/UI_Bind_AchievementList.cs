@@ -23,11 +23,13 @@ public class UI_Bind_AchievementList : UI_Base
 
     public new UISprite BgSprite;
 
+    int reward;
+
     /// <summary>
     /// Binds one achievement row. A goal_value of 0 gives infinity or NaN progress, and only
-    /// infinity ends up unlocked.
+    /// infinity ends up unlocked. Init binds the first tier, a claim the next.
     /// </summary>
-    public void Init(AchievementsData achieveData)
+    public void RefreshList(AchievementsData achieveData)
     {
         data = achieveData;
 
@@ -64,7 +66,7 @@ public class UI_Bind_AchievementList : UI_Base
             rewardSprite.spriteName = "UI_Graphic_Resource_Diamond";
         }
 
-        var reward = data.reward_value;
+        reward = data.reward_value;
         // A reward_value of -1 means the reward scales with best stage: 10 at stage 0, the table
         // amount up to stage 100, and after that 7000 + 200 per stage, doubled. Stage 150 gives
         // (7000 + 10000) * 2 = 34000.
@@ -108,9 +110,12 @@ public class UI_Bind_AchievementList : UI_Base
             rewardValue.text = "-";
             achieveProgress.text = "Complete";
         }
+    }
 
-        // The reward captured here is the amount computed at Init. RefreshList does not replace
-        // this handler, so a later claim pays this amount.
+    public void Init(AchievementsData achieveData)
+    {
+        RefreshList(achieveData);
+
         achieveRewardButton.onClick.Add(new EventDelegate(delegate ()
         {
             // The locked state doubles as the claim gate.
@@ -167,52 +172,5 @@ public class UI_Bind_AchievementList : UI_Base
                 }));
             }
         }));
-    }
-
-    /// <summary>
-    /// Rebinds after a claim. Unlike Init, it does not resolve a -1 scaled reward or show decimals
-    /// below 100000.
-    /// </summary>
-    public void RefreshList(AchievementsData achieveData)
-    {
-        data = achieveData;
-
-        trophySprite.spriteName = data.res_name;
-
-        float dataInfoValue = DataManager.Instance.achieveInfoList[data.achievement_group_id].achievements_value;
-        float dataValue = data.goal_value;
-
-        achieveProgress.text = string.Format("{0}/{1}", dataInfoValue, dataValue);
-
-        float sliderValue = dataInfoValue / dataValue;
-
-        if (sliderValue >= 1)
-        {
-            sliderValue = 1;
-            lockObject.SetActive(false);
-        }
-        else
-        {
-            lockObject.SetActive(true);
-        }
-
-        achieveProgressSlider.value = sliderValue;
-
-        int reward = data.reward_value;
-        if(reward >= 10000)
-        {
-            rewardValue.text = string.Format("{0}만", reward / 10000);
-        }
-        else
-        {
-            rewardValue.text = reward.ToString();
-        }
-
-        if (DataManager.Instance.achieveInfoList[data.achievement_group_id].achieved_index == DataManager.Instance.GetDataList<AchievementsData>().FindAll(x => x.achievement_group_id == data.achievement_group_id).Count)
-        {
-            lockObject.SetActive(true);
-            rewardValue.text = "-";
-            achieveProgress.text = "Complete";
-        }
     }
 }

@@ -25,6 +25,28 @@ public class DamageTests : BattleTest
         Assert.Equal(((int)System.Math.Max(expected, 1)).ToString(), Get<TextMesh>("HurtDamage/damageCountLabel").text);
     }
 
+    [Fact]
+    public void ForestGuardianBeamHitsWithItsTheme()
+    {
+        Stage();
+        Unit(31, 18, -1);
+        var enemy = Unit(102, 21, -1);
+        Run("wait 0.1", "event Chara_31 Attack");
+        // Fire on light: the guardian's 22 in full, not halved as light on light.
+        Assert.Equal(88, enemy.hp, 3);
+    }
+
+    // An instant kill ends a unit as a deadly hit does: counted (every enemy from 100 up) and no longer hit.
+    [Fact]
+    public void InstantKillCountsTheKillAndTurnsOffTheCollider()
+    {
+        Stage();
+        var enemy = Unit(100, 22, -1);
+        enemy.TakeInstantKill(100.01f);
+        Assert.Equal(1, Launcher.killCount);
+        Assert.False(enemy.GetComponent<BoxCollider2D>().enabled);
+    }
+
     [Theory]
     [InlineData(0, 0, 20, 1.4f)]  // ally: loses all but item 42's percent
     [InlineData(107, 5, 0, 48)]   // fog unit: 30% + 2% a nuclear level

@@ -110,22 +110,25 @@ public class MenuItemTests : GameTest
     public void ClaimingAFinishedAchievementPaysItsRewardAndShowsTheNextTier()
     {
         StartToLobby();
-        Achieve[2].achievements_value = 10; // collector 1: 10 boxes, 300 diamonds
+        Achieve[2].achievements_value = 50; // collector 1 and 2: 10 and 50 boxes, 300 and 500 diamonds
         Run("tap UI_LobbyMenu/achieveButton");
         string row = Achievement(2);
-        Assert.Equal(("수집가 1", "10/10", "300"), (Label(row + "/achieveName"), Label(row + "/achieveProgress"), Label(row + "/rewardValue")));
+        Assert.Equal(("수집가 1", "50/10", "300"), (Label(row + "/achieveName"), Label(row + "/achieveProgress"), Label(row + "/rewardValue")));
         Assert.False(Shown(row + "/lockObject"));
         Run("tap " + row + "/achieveRewardButton");
         Assert.Equal((600, 1), (User.diamond_amount, Achieve[2].achieved_index));
         Assert.Equal("600", Label("UI_Lobby/diamondLabel"));
         Assert.True(Shown("UI_Popup_AchieveResult"));
-        Assert.Equal(("10/50", "500"), (Label(row + "/achieveProgress"), Label(row + "/rewardValue")));
-        Assert.True(Shown(row + "/lockObject"));
+        Assert.Equal(("수집가 2", "50/50", "500"), (Label(row + "/achieveName"), Label(row + "/achieveProgress"), Label(row + "/rewardValue")));
         Assert.Equal(1, JsonConvert.DeserializeObject<List<AchievementsInfo>>(SaveFile("user_achievements_info.json"))[2].achieved_index);
         Assert.Equal(600, JsonConvert.DeserializeObject<UserInfo>(SaveFile("user_info.json")).diamond_amount);
 
         Run("tap " + row + "/achieveRewardButton");
-        Assert.Equal(600, User.diamond_amount);
+        Assert.Equal(1100, User.diamond_amount);
+        Assert.Equal(("수집가 3", "50/100", "1000"), (Label(row + "/achieveName"), Label(row + "/achieveProgress"), Label(row + "/rewardValue")));
+        Assert.True(Shown(row + "/lockObject"));
+        Run("tap " + row + "/achieveRewardButton");
+        Assert.Equal(1100, User.diamond_amount);
     }
 
     [Fact]
@@ -146,6 +149,7 @@ public class MenuItemTests : GameTest
     }
 
     // Rewards of -1 scale with the best stage: 10 at none, the stage reward table to 100, then 7000 + 200 a stage; doubled.
+    // Tiers 1 and 2 of today's fight both scale, so each claim pays the same.
     [Theory]
     [InlineData(0, 20, "20")]
     [InlineData(50, 7060, "7060")]
@@ -155,11 +159,13 @@ public class MenuItemTests : GameTest
     {
         StartToLobby();
         User.best_stage = best;
-        Achieve[8].achievements_value = 1; // today's fight 1, crystals
+        Achieve[8].achievements_value = 3; // today's fight 1 and 2, crystals
         Run("tap UI_LobbyMenu/achieveButton");
         Assert.Equal(shown, Label(Achievement(8) + "/rewardValue"));
         Run("tap " + Achievement(8) + "/achieveRewardButton");
-        Assert.Equal(500 + reward, User.crystal_amount);
+        Assert.Equal(shown, Label(Achievement(8) + "/rewardValue"));
+        Run("tap " + Achievement(8) + "/achieveRewardButton");
+        Assert.Equal(500 + 2 * reward, User.crystal_amount);
     }
 
     // Opening achievements resets the daily groups 8-11 (and the daily boss count) only on another day.

@@ -88,24 +88,24 @@ public class RaidTests : BattleTest
         bossObject.TakeDamage(4, bossObject.hp * 20);
         Run("wait 0.1");
         Assert.Contains("trigger_Die", bossObject.GetComponent<Animator>().triggers);
+        // Seeds the daily roll of 1-50 to the drop percent itself (or 50), which still drops.
+        int seed = 0;
+        do Random.InitState(++seed); while (Random.Range(1, 51) != System.Math.Min(dropPercent, 50));
+        Random.InitState(seed);
         Run("event Boss EndSynevan");
         Assert.Equal(data.name, Label("UI_Popup_SynevanClear/bossNameLabel"));
         Assert.True(Shown("UI_Popup_SynevanClear/dailyReward"));
         Assert.Equal((diamonds * 2).ToString(), Label("UI_Popup_SynevanClear/diamondLabel"));
         Assert.Equal(300 + diamonds * 2, User.diamond_amount);
         Assert.Equal(1, User.daily_boss_kill_count);
-        // The daily roll is 1-50: a 60% drop always comes. A drop is one piece of the boss theme's or a skill's item.
+        // A drop is one piece of the boss theme's or a skill's item.
         var items = DataManager.Instance.itemInfoList.FindAll(i => i.item_amount > 0);
-        bool dropped = Shown("UI_Popup_SynevanClear/itemObject");
-        Assert.Equal(dropped ? 1 : 0, items.Count);
-        if (dropPercent > 50) Assert.True(dropped);
-        if (dropped)
-        {
-            var item = DataManager.Instance.GetDataList<ItemData>()[items[0].id];
-            Assert.Contains(item.item_theme, new[] { data.theme, 4 });
-            Assert.Equal(1, items[0].item_new);
-            Assert.Equal(item.res_name, Get<UISprite>("UI_Popup_SynevanClear/itemSprite").spriteName);
-        }
+        Assert.True(Shown("UI_Popup_SynevanClear/itemObject"));
+        Assert.Single(items);
+        var item = DataManager.Instance.GetDataList<ItemData>()[items[0].id];
+        Assert.Contains(item.item_theme, new[] { data.theme, 4 });
+        Assert.Equal(1, items[0].item_new);
+        Assert.Equal(item.res_name, Get<UISprite>("UI_Popup_SynevanClear/itemSprite").spriteName);
         Assert.Contains("\"diamond_amount\":" + (300 + diamonds * 2), SaveFile("user_info.json").Replace(" ", ""));
     }
 

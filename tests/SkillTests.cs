@@ -145,6 +145,12 @@ public class SkillTests : BattleTest
         Run("wait 2");
         // A shot does 50% of the turret's 20.
         Assert.Equal(100, enemy.hp, 3);
+        // A reused shell's blast is sized by the range, not grown by it.
+        var shell = Get<ContinuousShelling>("Skill_99");
+        shell.range = 2;
+        for (int shot = 0; shot < 2; shot++)
+            Run("event Skill_99 ReturnSkill", "tap " + At(21.6f, -1));
+        Assert.Equal(Vector3.one * 2, shell.transform.Find("pung").localScale);
         Run("tap UI_OutCastle/Skill_btn#0");
         Assert.False(Shown("Skill_04"));
         string coin = Coin;
