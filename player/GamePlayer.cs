@@ -28,6 +28,7 @@ public partial class GamePlayer
         Engine.Reset();
         App.Instance = null;
         DataManager.Instance = null;
+        PelviNia.AndroidNativeAudio.ANAMusic.players.Clear();
         pointer = null;
         Application.persistentDataPath = Path.GetFullPath(saveDir);
         Register();
@@ -183,7 +184,7 @@ public partial class GamePlayer
         return v as GameObject ?? (v as Component)?.gameObject;
     }
 
-    // Active objects under go, one a line, with their label text, sprite name, hp and slider value.
+    // Active objects under go, one a line, with their label text, sprite name, animator's last trigger, hp and slider value.
     static void Show(GameObject go, int depth)
     {
         if (!go.activeInHierarchy) return;
@@ -192,6 +193,8 @@ public partial class GamePlayer
         if (label != null) line.Append(" \"").Append(label.text.Replace("\n", "\\n")).Append('"');
         var sprite = go.GetComponent<UISprite>();
         if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) line.Append(" <").Append(sprite.spriteName).Append('>');
+        var animator = go.GetComponent<Animator>();
+        if (animator != null && animator.triggers.Count > 0) line.Append(" <").Append(animator.triggers[^1]).Append('>');
         var text = go.GetComponent<TextMesh>();
         if (text != null) line.Append(" \"").Append(text.text).Append('"');
         var hp = go.GetComponent<TastyCastleObject>();

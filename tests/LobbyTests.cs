@@ -148,7 +148,7 @@ public class LobbyTests : GameTest
     public void OptionSlidersSetTheVolumes()
     {
         StartToLobby();
-        Run("tap UI_Lobby/settingButton");
+        Assert.Equal("AudioSource PlayOneShot: Sound/SFX_4\n", Run("tap UI_Lobby/settingButton"));
         Assert.Equal(1f, Get<UISlider>("UI_Popup_Option/mainSoundSlider").value);
         Run("slide UI_Popup_Option/mainSoundSlider 0.3", "slide UI_Popup_Option/sfxSoundSlider 0.6");
         var sound = App.Instance.sound;
@@ -264,16 +264,13 @@ public class LobbyTests : GameTest
     public void BackKeyAsksBeforeQuitting()
     {
         StartToLobby();
-        var music = ANAMusic.players[^2].AndroidJavaObject;
-        Run("key escape");
+        Assert.Contains("MediaPlayer pause: Sound/BGM_0", Run("key escape"));
         Assert.True(Shown("UI_IngameFull/UI_Popup_Exit"));
-        Assert.False(music.isPlaying);
         Assert.Equal(0f, Time.timeScale);
         Run("key escape");
         Assert.Null(Find("UI_Popup_Exit#1"));
-        Run("tap UI_Popup_Exit/noBtn");
+        Assert.Contains("MediaPlayer start: Sound/BGM_0", Run("tap UI_Popup_Exit/noBtn"));
         Assert.Null(Find("UI_Popup_Exit"));
-        Assert.True(music.isPlaying);
         Assert.Equal(1f, Time.timeScale);
         Run("key escape", "tap UI_Popup_Exit/yesBtn");
         Assert.True(game.Quit);
@@ -283,10 +280,7 @@ public class LobbyTests : GameTest
     public void MusicPausesWhileTheAppIsPaused()
     {
         StartToLobby();
-        var music = ANAMusic.players[^2].AndroidJavaObject;
-        Run("pause");
-        Assert.False(music.isPlaying);
-        Run("resume");
-        Assert.True(music.isPlaying);
+        Assert.Equal("MediaPlayer pause: Sound/BGM_0\n", Run("pause"));
+        Assert.Equal("MediaPlayer start: Sound/BGM_0\n", Run("resume"));
     }
 }

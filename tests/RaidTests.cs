@@ -142,6 +142,8 @@ public class RaidTests : BattleTest
         Run("tap UI_Popup_BossInfo/startBtn");
         var ally = Unit(8, 18.4f, -1);
         var enemy = Unit(100, 18.4f, -1);
+        // The first pick after the start is the normal attack.
+        Assert.StartsWith("Boss <trigger_Normal>", Run("event Boss StateChange", "show Boss"));
         Run("event Boss Pattern3", "wait 0.5");
         // 3.5 times the boss's 20 on a sea unit; an enemy inside is left alone.
         Assert.Equal(50, ally.hp, 3);

@@ -6,7 +6,7 @@ using Xunit;
 public abstract class StageTest : GameTest
 {
     /// <summary>From the lobby: types the stage on the held stage label (best stage raised to allow it), starts it.</summary>
-    protected void Play(int stage, bool close = true, int best = 0)
+    protected string Play(int stage, bool close = true, int best = 0)
     {
         StartToLobby();
         if (stage > 1)
@@ -14,8 +14,9 @@ public abstract class StageTest : GameTest
             User.best_stage = System.Math.Max(best, stage - 1);
             Run("press UI_LobbyMenu/stageButton", "wait 1.1", "move 0 0", "release", "type " + stage);
         }
-        Run("tap UI_LobbyMenu/stageButton");
+        string heard = Run("tap UI_LobbyMenu/stageButton");
         if (close) Run("tap UI_Popup_StageThemeInfo/closeBtn");
+        return heard;
     }
 
     /// <summary>Inside the castle (the view switched by the caller): presses the unit's button (on its theme tab), drags into the castle and releases.</summary>
@@ -37,12 +38,10 @@ public class StageTests : StageTest
     [Fact]
     public void StageStartSetsTheEnemyCastleHpAndTheThemePopupStopsTimeUntilClosed()
     {
-        Play(10, false);
+        // The battle music takes over from the lobby's.
+        Assert.EndsWith("MediaPlayer pause: Sound/BGM_0\nMediaPlayer seekTo 0: Sound/BGM_0\nMediaPlayer start: Sound/BGM_1\n", Play(10, false));
         Assert.Equal(650, Get<Castle>("EnemyCastle").hp);
         Assert.Equal(500, Get<Castle>("AllyCastle").hp);
-        // The battle music takes over from the lobby's.
-        Assert.True(PelviNia.AndroidNativeAudio.ANAMusic.players[^1].AndroidJavaObject.isPlaying);
-        Assert.False(PelviNia.AndroidNativeAudio.ANAMusic.players[^2].AndroidJavaObject.isPlaying);
         // Stage 10 sends Brigands and MaskMen: the village theme only.
         Assert.True(Shown("UI_Popup_StageThemeInfo/themeObject[0]"));
         Assert.False(Shown("UI_Popup_StageThemeInfo/themeObject[1]") || Shown("UI_Popup_StageThemeInfo/themeObject[3]"));
@@ -54,6 +53,8 @@ public class StageTests : StageTest
         Assert.Equal(1f, Time.timeScale);
         Run("wait 2");
         Assert.Equal("8", Label("UI_InGame/timerLabel"));
+        // Its clip UI_DisappearUP took it off the screen.
+        Assert.False(Shown("UI_Popup_StageThemeInfo"));
     }
 
     [Fact]

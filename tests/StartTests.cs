@@ -14,7 +14,7 @@ public class StartTests : GameTest
         Run("wait 4");
         Assert.True(Shown("UI_Title"));
         Assert.False(Shown("UI_Lobby"));
-        Run("wait 6");
+        string heard = Run("wait 6");
         Assert.Equal("STAGE 1", Label("UI_LobbyMenu/stageLabel"));
         Assert.Equal("500", Label("UI_Lobby/crystalLabel"));
         Assert.Equal("300", Label("UI_Lobby/diamondLabel"));
@@ -22,9 +22,7 @@ public class StartTests : GameTest
         Assert.Equal("Player", Label("UI_Lobby/testLabel"));
         Assert.Equal("local_Player", FirebaseAnalytics.UserId);
         Assert.Equal("login", FirebaseAnalytics.Events.Last());
-        var lobby = ANAMusic.players[^2].AndroidJavaObject;
-        Assert.Equal("Sound/BGM_0", lobby.dataSource);
-        Assert.True(lobby.isPlaying);
+        Assert.Contains("MediaPlayer start: Sound/BGM_0", heard);
         Assert.False(ANAMusic.players[^1].AndroidJavaObject.isPlaying);
     }
 }

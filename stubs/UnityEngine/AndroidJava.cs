@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.AndroidJavaObject, holding an android.media.MediaPlayer's state: data
-// source, playing or paused, position and volume.
+// source, playing or paused, position and volume. Start, pause and seekTo are printed with the source.
 namespace UnityEngine
 {
     public class AndroidJavaObject
@@ -20,11 +20,16 @@ namespace UnityEngine
             switch (methodName)
             {
                 case "setDataSource": dataSource = (string)args[0]; break;
-                case "start": isPlaying = true; break;
-                case "pause": isPlaying = false; break;
-                case "seekTo": position = (int)args[0]; break;
+                case "start": isPlaying = true; Print(methodName); break;
+                case "pause": isPlaying = false; Print(methodName); break;
+                case "seekTo": position = (int)args[0]; Print(methodName + " " + position); break;
                 case "setVolume": volume = (float)args[0]; break;
             }
+        }
+
+        void Print(string call)
+        {
+            Debug.Log("MediaPlayer " + call + ": " + dataSource);
         }
 
         public T Call<T>(string methodName, params object[] args)

@@ -96,7 +96,7 @@ namespace UnityEngine
         {
             if (Engine.prefabs.TryGetValue(path, out var go))
                 return type.IsAssignableFrom(typeof(GameObject)) ? go : go.GetComponent(type);
-            if (type == typeof(AudioClip)) return new AudioClip { name = Path.GetFileName(path) };
+            if (type == typeof(AudioClip)) return new AudioClip { name = path }; // stand-in: named by its path, as printed when played
             var file = Path.Combine(Engine.ResourcesRoot, path + ".json");
             if (type.IsAssignableFrom(typeof(TextAsset)) && File.Exists(file))
                 return new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(file) };

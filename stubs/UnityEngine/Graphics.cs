@@ -1,5 +1,6 @@
 // Stands in for Unity's orthographic Camera, renderers, legacy Animation, Animator, ParticleSystem,
-// AudioSource and UnityEngine.Rendering.SortingGroup: they keep the state the game sets and reads.
+// AudioSource and UnityEngine.Rendering.SortingGroup: they keep the state the game sets and reads (an
+// AudioSource prints the clips it plays).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -82,7 +83,8 @@ namespace UnityEngine
     }
 
     // Legacy Animation: states in the order added; a playing state is an enabled one, advanced by scaled
-    // time and stopped (rewound) at its end. A name never added becomes a blank 1 s state.
+    // time and stopped (rewound) at its end. A name never added becomes a blank 1 s state. A clip named
+    // "...Disappear..." takes its object off the screen at its end (deactivates it).
     public class Animation : Behaviour, IEnumerable
     {
         readonly List<AnimationState> states = new List<AnimationState>();
@@ -111,7 +113,7 @@ namespace UnityEngine
         internal void Tick(float dt)
         {
             foreach (var s in states)
-                if (s.enabled && (s.time += dt) >= s.length) { s.enabled = false; s.time = 0; }
+                if (s.enabled && (s.time += dt) >= s.length) { s.enabled = false; s.time = 0; if (s.name.Contains("Disappear")) gameObject.SetActive(false); }
         }
     }
 
@@ -163,7 +165,7 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public float volume = 1f;
-        public void PlayOneShot(AudioClip clip) { } // no sound device: nothing to play on
+        public void PlayOneShot(AudioClip clip) => Debug.Log("AudioSource PlayOneShot: " + clip.name); // no sound device: printed instead
     }
 }
 
