@@ -144,8 +144,8 @@ public class DataManager
             achieveInfoList = JsonConvert.DeserializeObject<List<AchievementsInfo>>(dataStr);
 
             // Example: year, month and day digits concatenated, so month 3 day 7 gives the year
-            // digits followed by 37.
-            userInfo.daily_checker = Int32.Parse(string.Format("{0}{1}{2}", DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day));
+            // digits followed by 0307.
+            userInfo.daily_checker = Int32.Parse(string.Format("{0}{1:00}{2:00}", DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day));
 
             SaveInfo();
         } // end outer else
@@ -184,7 +184,7 @@ public class DataManager
         itemInfoList = JsonConvert.DeserializeObject<List<ItemInfo>>(item);
         achieveInfoList = JsonConvert.DeserializeObject<List<AchievementsInfo>>(achieve);
 
-        userInfo.daily_checker = Int32.Parse(string.Format("{0}{1}{2}", DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day));
+        userInfo.daily_checker = Int32.Parse(string.Format("{0}{1:00}{2:00}", DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day));
         SaveInfo();
     }
     #endregion
@@ -379,7 +379,7 @@ public class DataManager
     /// </summary>
     public void DailyCheck()
     {
-        int temp = Int32.Parse(string.Format("{0}{1}{2}", DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day));
+        int temp = Int32.Parse(string.Format("{0}{1:00}{2:00}", DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day));
         if (temp != userInfo.daily_checker)
         {
             userInfo.daily_checker = temp;

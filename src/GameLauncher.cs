@@ -1089,6 +1089,9 @@ public class GameLauncher : MonoBehaviour
         // StageButton
         ui_LobbyMenu.stageButton.onClick.Add(new EventDelegate(() =>
         {
+            // A hold that opened the number pad is no tap: its release starts no stage.
+            if (stagePressedTime > 1f)
+                return;
             EventManager.Instance.onPlaySound(2);
 
             Init(eGameMode.NORMAL, stageCount);
@@ -1142,10 +1145,10 @@ public class GameLauncher : MonoBehaviour
         ui_LobbyMenu.synevanButton.onClick.Add(new EventDelegate(() =>
         {
             EventManager.Instance.onPlaySound(4);
-            // The day key is year, month and day joined without padding. A change from the stored
+            // The day key is year, two-digit month and two-digit day joined. A change from the stored
             // key resets the daily user info, including the raid clear count checked in
             // ShowSynevanClearPopup.
-            int day = int.Parse(string.Format("{0}{1}{2}", System.DateTime.Now.Year, System.DateTime.Now.Month, System.DateTime.Now.Day));
+            int day = int.Parse(string.Format("{0}{1:00}{2:00}", System.DateTime.Now.Year, System.DateTime.Now.Month, System.DateTime.Now.Day));
             if (day != DataManager.Instance.userInfo.daily_checker)
             {
                 DataManager.Instance.userInfo.daily_checker = day;
@@ -2379,7 +2382,7 @@ public class GameLauncher : MonoBehaviour
     public void ShowSynevanFailPopup()
     {
         EventManager.Instance.onPlaySound(63);
-        int day = int.Parse(string.Format("{0}{1}{2}", System.DateTime.Now.Year, System.DateTime.Now.Month, System.DateTime.Now.Day));
+        int day = int.Parse(string.Format("{0}{1:00}{2:00}", System.DateTime.Now.Year, System.DateTime.Now.Month, System.DateTime.Now.Day));
         if(day != DataManager.Instance.userInfo.daily_checker)
         {
             DataManager.Instance.userInfo.daily_checker = day;
@@ -2601,6 +2604,7 @@ public class GameLauncher : MonoBehaviour
                                         coin -= usingSkillCost;
                                         nuclearTimer = 0f;
                                         skillSelector.UseSkill(usingSkillId, Vector3.zero);
+                                        isUseSkill = true;
                                     }
                                 }
                                 else
@@ -2631,8 +2635,8 @@ public class GameLauncher : MonoBehaviour
                                         coin -= usingSkillCost;
                                     }
                                     skillSelector.UseSkill(usingSkillId, Vector3.zero);
+                                    isUseSkill = true;
                                 }
-                                isUseSkill = true;
                                 EventManager.Instance.onSkillCost(coin);
                             }
                             else

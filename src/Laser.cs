@@ -41,7 +41,7 @@ public class Laser : MonoBehaviour {
 			} else {
 				lr.startWidth = 0;
 			}
-			if (lr.startWidth > 0) {
+			if (lr.endWidth > 0) {
 				lr.endWidth -= Time.deltaTime * 7;
 			} else {
 				lr.endWidth = 0;

@@ -35,14 +35,15 @@ public class UI_Base : MonoBehaviour {
     }
 
     /// <summary>
-    /// Drives the named clip by real time so it keeps moving while Time.timeScale is zero, as
-    /// during pause.
+    /// Starts the named clip and drives it by real time so it keeps moving while Time.timeScale
+    /// is zero, as during pause.
     /// </summary>
     public void PlayAnimationByTimeZero(string name)
     {
         StartTime = Time.realtimeSinceStartup;
         isAnim = true;
         animName = name;
+        uiAnim.Play(animName);
         uiAnim[animName].time = 0.0f;
     }
 

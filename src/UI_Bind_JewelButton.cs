@@ -21,8 +21,11 @@ public class UI_Bind_JewelButton : MonoBehaviour {
     public UIButton button;
 
     void Awake() {
-        // Subscribes without ever unsubscribing, so a destroyed button stays on the event.
         EventManager.Instance.onJewelCostCheck += CostCheck;
+    }
+
+    void OnDestroy() {
+        EventManager.Instance.onJewelCostCheck -= CostCheck;
     }
 
     public void Init(float cost, int jewelType) {

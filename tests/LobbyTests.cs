@@ -32,7 +32,7 @@ public class LobbyTests : GameTest
         foreach (var f in new[] { "user_info", "user_upgrade_info", "user_colony_info", "user_item_info", "user_achievements_info" })
             Assert.True(File.Exists(Path.Combine(save, "Info", f + ".json")), f);
         Assert.Equal(500, Saved.crystal_amount);
-        Assert.Equal(int.Parse(DateTime.Now.ToString("yyyyMd")), Saved.daily_checker);
+        Assert.Equal(int.Parse(DateTime.Now.ToString("yyyyMMdd")), Saved.daily_checker);
         Assert.True(Shown("UI_Lobby/tutorialObject"));
 
         Assert.Contains("기존 유저", Restart(u => u.crystal_amount = 1234));
@@ -128,13 +128,13 @@ public class LobbyTests : GameTest
         Assert.Equal(Color.grey, Tint("nextButton"));
     }
 
-    // Holding the stage label opens the number pad; a stage out of 1 .. best_stage + 1 shows the popup.
+    // Holding the stage label opens the number pad (its release starts no stage); a stage out of 1 .. best_stage + 1 shows the popup.
     [Fact]
     public void HoldingTheStageLabelTypesAStage()
     {
         StartToLobby();
         Restart(u => u.best_stage = 5);
-        Run("press UI_LobbyMenu/stageButton", "wait 1.2", "move 0 0", "release", "type 3");
+        Run("press UI_LobbyMenu/stageButton", "wait 1.2", "release", "type 3");
         Assert.Equal("STAGE 3", Label("UI_LobbyMenu/stageLabel"));
         Assert.False(Launcher.isPlayingGame);
         Run("press UI_LobbyMenu/stageButton", "wait 1.2", "move 0 0", "release", "type 7");

@@ -12,7 +12,7 @@ public class MenuItemTests : GameTest
     int ItemsListed => Enumerable.Range(0, 4).Sum(i => Find("arrHorizontalGrid[" + i + "]").transform.childCount);
     static string Item(int i) => "arrHorizontalGrid[" + i / 7 + "]/UI_ItemList#" + i % 7;
     static string Achievement(int group) => "achieveGrid/UI_AchievementList#" + (group >= 8 ? group - 8 : group + 4);
-    static int Today => int.Parse(string.Format("{0}{1}{2}", DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day));
+    static int Today => int.Parse(string.Format("{0}{1:00}{2:00}", DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day));
 
     [Fact]
     public void ItemDexShowsItemsBelow28OnPageOneAndTheRestOnPageTwo()

@@ -46,6 +46,10 @@ public class StageTests : StageTest
         Assert.True(Shown("UI_Popup_StageThemeInfo/themeObject[0]"));
         Assert.False(Shown("UI_Popup_StageThemeInfo/themeObject[1]") || Shown("UI_Popup_StageThemeInfo/themeObject[3]"));
         Assert.Equal(0f, Time.timeScale);
+        // The stage start and the popup's clips run on real time while the game time stands.
+        Run("wait 0.5");
+        Assert.True(Get<UI_Base>("UI_InGame").uiAnim["UI_StageStart"].time > 0.4f);
+        Assert.True(Get<UI_Base>("UI_Popup_StageThemeInfo").uiAnim["UI_StageResult"].time > 0.4f);
         Run("wait 12");
         Assert.Equal("10", Label("UI_InGame/timerLabel"));
         Assert.Equal(0, Count("Enemy_00") + Count("Enemy_01"));
