@@ -12,7 +12,7 @@ public abstract class StageTest : GameTest
         if (stage > 1)
         {
             User.best_stage = System.Math.Max(best, stage - 1);
-            Run("press UI_LobbyMenu/stageButton", "wait 1.1", "move 0 0", "release", "type " + stage);
+            Run("press UI_LobbyMenu/stageButton", "wait 1.1", "release", "type " + stage);
         }
         string heard = Run("tap UI_LobbyMenu/stageButton");
         if (close) Run("tap UI_Popup_StageThemeInfo/closeBtn");
