@@ -29,10 +29,10 @@ public class Archer : TastyCastleUnit
     public void Attack()
     {
         // Direction: 1 when facing y 180 and -1 otherwise; tower shots always pass 1.
-        int addPosition = -1;
+        int direction = -1;
         if (transform.eulerAngles.y == 180)
         {
-            addPosition = 1;
+            direction = 1;
         }
 
         ProjectileAttack arrow = ObjectPool.Instance.GetSpecialAttack("Projectile", 6, arrowPosition.transform.position).GetComponent<ProjectileAttack>();
@@ -40,7 +40,7 @@ public class Archer : TastyCastleUnit
         if (targetObject != null)
         {
             // The last argument is false here, unlike the monster throwers.
-            arrow.Init(theme, targetObject.transform.position, CalculateCriticalDamage(), attackRange, addPosition, targetObject.layer, false);
+            arrow.Init(theme, targetObject.transform.position, CalculateCriticalDamage(), attackRange, direction, targetObject.layer, false);
         }
         else if (isTowerAttack == true)
         {
@@ -48,7 +48,7 @@ public class Archer : TastyCastleUnit
         }
         else
         {
-            arrow.Init(theme, targetVector, CalculateCriticalDamage(), attackRange, addPosition, 0, false);
+            arrow.Init(theme, targetVector, CalculateCriticalDamage(), attackRange, direction, 0, false);
         }
     }
 }

@@ -16,34 +16,34 @@ public class ArtilleryMan : TastyCastleUnit
     public void Attack()
     {
         // Facing flag: 1 when turned to y 180, otherwise 0.
-        int addPosition = 0;
+        int direction = 0;
         if (transform.eulerAngles.y == 180)
         {
-            addPosition = 1;
+            direction = 1;
         }
 
         if (targetObject != null)
         {
-            Vector3 t = targetObject.transform.position;
+            Vector3 splashPosition = targetObject.transform.position;
             // Layer 12 targets get the blast raised 2 units; Dracula raises layer 11 instead.
-            if (targetObject.gameObject.layer == 12)
+            if (targetObject.layer == (int)eLayer.ENEMYRANGE)
             {
-                t.y += 2;
+                splashPosition.y += 2;
             }
-            SplashAttack splash = ObjectPool.Instance.GetSpecialAttack("Splash", 9, t).GetComponent<SplashAttack>();
-            splash.Init(theme, CalculateCriticalDamage(), addPosition);
+            SplashAttack splash = ObjectPool.Instance.GetSpecialAttack("Splash", 9, splashPosition).GetComponent<SplashAttack>();
+            splash.Init(theme, CalculateCriticalDamage(), direction);
             EventManager.Instance.onPlaySound(51);
         }
         else if (isTowerAttack == true)
         {
             SplashAttack splash = ObjectPool.Instance.GetSpecialAttack("Splash", 9, targetOther.transform.position).GetComponent<SplashAttack>();
-            splash.Init(theme, CalculateCriticalDamage(), addPosition);
+            splash.Init(theme, CalculateCriticalDamage(), direction);
             EventManager.Instance.onPlaySound(51);
         }
         else
         {
             SplashAttack splash = ObjectPool.Instance.GetSpecialAttack("Splash", 9, targetVector).GetComponent<SplashAttack>();
-            splash.Init(theme, CalculateCriticalDamage(), addPosition);
+            splash.Init(theme, CalculateCriticalDamage(), direction);
             EventManager.Instance.onPlaySound(51);
         }
     }

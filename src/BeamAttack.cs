@@ -23,7 +23,7 @@ public class BeamAttack : SpecialAttack
         this.range = range;
         this.attackDamage = damage;
         targetVector = target;
-        if(layer == 12)
+        if(layer == (int)eLayer.ENEMYRANGE)
         {
             // Layer-12 targets are aimed 2 units higher.
             targetVector.y += 2f;

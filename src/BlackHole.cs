@@ -20,13 +20,13 @@ public class BlackHole : Skill {
 
     private void OnTriggerEnter2D(Collider2D collision) {
         // Layer 9 holds ground units and layer 11 flying units, as for Thorn.
-        if (collision.gameObject.layer == 9 || collision.gameObject.layer == 11 || collision.gameObject.name == "AllyCastle") {
+        if (collision.gameObject.layer == 9 || collision.gameObject.layer == (int)eLayer.PLAYERRANGE || collision.gameObject.name == "AllyCastle") {
             collision.GetComponent<TastyCastleObject>().TakeDamage(0, damage, TastyCastleObject.eAttackType.HIT, transform.position.y);
         }
     }
 
     private void OnTriggerStay2D(Collider2D collision) {
-        if (collision.gameObject.layer == 9 || collision.gameObject.layer == 11) {
+        if (collision.gameObject.layer == 9 || collision.gameObject.layer == (int)eLayer.PLAYERRANGE) {
             collision.transform.position += (transform.position - collision.transform.position).normalized * Time.deltaTime * 2;
         }
     }

@@ -16,7 +16,7 @@ public class Blacksmith : TastyCastleUnit
     }
 
     /// <summary>
-    /// Presumably called from an animation event. It hits the targetObject if one is set, otherwise
+    /// Called from the attack clip's animation event. It hits the targetObject if one is set, otherwise
     /// the castle only during a tower attack.
     /// </summary>
     public void Attack()

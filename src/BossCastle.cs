@@ -60,9 +60,9 @@ public class BossCastle : BossObject {
         EventManager.Instance.onPlaySound(37);
         // Boss attack 8 must carry both SplashAttack and Laser, or one of the two lookups gives
         // null.
-        GameObject a = ObjectPool.Instance.GetBossAttack(8, patternPosition3.transform.position);
-		SplashAttack attack = a.GetComponent<SplashAttack>();
-		Laser laser = a.GetComponent<Laser>();
+        GameObject laserAttack = ObjectPool.Instance.GetBossAttack(8, patternPosition3.transform.position);
+		SplashAttack attack = laserAttack.GetComponent<SplashAttack>();
+		Laser laser = laserAttack.GetComponent<Laser>();
 		// Laser starts from patternPosition3 and begins with zero width until ShowLaser runs.
 		laser.Init(patternPosition3.transform);
 		attack.Init(theme, attackDamage * 5, 1);

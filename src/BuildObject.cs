@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Object built inside the castle. Established it is hit on layer 8 with tag "build_object"; its child
+/// Object built inside the castle. Once established it sits on layer 8 with tag "build_object"; its child
 /// "delete" (layer 8, tag "build_delete", with a collider) is the delete part, shown while selected.
 /// </summary>
 public class BuildObject : MonoBehaviour {

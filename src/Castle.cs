@@ -9,7 +9,7 @@ public class Castle : TastyCastleOtherObject {
 
     private void Awake() {
 		anim = transform.GetComponent<Animation>();
-		theme = 4;
+		theme = (int)eTheme.POISON;
 		// Keeps the last animation clip's name, so the object should hold exactly one clip.
 		foreach (AnimationState state in anim) {
             animName = state.name;

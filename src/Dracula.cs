@@ -15,35 +15,35 @@ public class Dracula : TastyCastleUnit
     /// </summary>
     public void Attack()
     {
-        int addPosition = 0;
+        int direction = 0;
         // Facing flag for the splash: 1 when turned to y 180, otherwise 0.
         if (transform.eulerAngles.y == 180)
         {
-            addPosition = 1;
+            direction = 1;
         }
 
         if (targetObject != null)
         {
-            Vector3 t = targetObject.transform.position;
+            Vector3 splashPosition = targetObject.transform.position;
             // Targets on layer 11 get the blast raised 2 units, e.g. y 3 becomes 5.
-            if (targetObject.layer == 11)
+            if (targetObject.layer == (int)eLayer.PLAYERRANGE)
             {
-                t.y += 2;
+                splashPosition.y += 2;
             }
-            SplashAttack splash = ObjectPool.Instance.GetSpecialAttack("Splash", 8, t).GetComponent<SplashAttack>();
-            splash.Init(theme, attackDamage, addPosition);
+            SplashAttack splash = ObjectPool.Instance.GetSpecialAttack("Splash", 8, splashPosition).GetComponent<SplashAttack>();
+            splash.Init(theme, attackDamage, direction);
             EventManager.Instance.onPlaySound(56);
         }
         else if (isTowerAttack == true)
         {
             SplashAttack splash = ObjectPool.Instance.GetSpecialAttack("Splash", 8, targetOther.transform.position).GetComponent<SplashAttack>();
-            splash.Init(theme, attackDamage, addPosition);
+            splash.Init(theme, attackDamage, direction);
             EventManager.Instance.onPlaySound(56);
         }
         else
         {
             SplashAttack splash = ObjectPool.Instance.GetSpecialAttack("Splash", 8, targetVector).GetComponent<SplashAttack>();
-            splash.Init(theme, attackDamage, addPosition);
+            splash.Init(theme, attackDamage, direction);
             EventManager.Instance.onPlaySound(56);
         }
     }

@@ -34,7 +34,7 @@ public class ForestGaudian : TastyCastleUnit
         if (targetObject != null)
         {
             BeamAttack beam = ObjectPool.Instance.GetSpecialAttack("Splash", 5, targetObject.transform.position).GetComponent<BeamAttack>();
-            beam.Init(theme, beamPosition.transform.position, targetObject.transform.position, CalculateCriticalDamage(), attackRange, targetObject.gameObject.layer);
+            beam.Init(theme, beamPosition.transform.position, targetObject.transform.position, CalculateCriticalDamage(), attackRange, targetObject.layer);
             EventManager.Instance.onPlaySound(61);
 
         }

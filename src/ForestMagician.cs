@@ -24,13 +24,13 @@ public class ForestMagician : TastyCastleUnit
     {
 
         // Facing flag: 1 when turned to y 180, otherwise 0.
-        int addPosition = 0;
+        int direction = 0;
         if (transform.eulerAngles.y == 180)
         {
-            addPosition = 1;
+            direction = 1;
         }
         EventManager.Instance.onPlaySound(59);
         SplashAttack splash = ObjectPool.Instance.GetSpecialAttack("Splash", 3, magicPosition.transform.position).GetComponent<SplashAttack>();
-        splash.Init(theme, CalculateCriticalDamage(), addPosition);
+        splash.Init(theme, CalculateCriticalDamage(), direction);
     }
 }

@@ -6,16 +6,16 @@ using UnityEngine;
 public class HurtDamage : MonoBehaviour {
 	public TextMesh damageCountLabel;
 	private Animation anim;
-	private Vector3 localVector;
+	private Vector3 labelStartPosition;
 
     private void Awake() {
         anim = GetComponent<Animation>();
-		localVector = new Vector3(0, 0.3f, 0);
+		labelStartPosition = new Vector3(0, 0.3f, 0);
 		EventManager.Instance.onReturn += ReturnObject;
 	}
 
 	public void Init(float damage, int sort) {
-		damageCountLabel.transform.localPosition = localVector;
+		damageCountLabel.transform.localPosition = labelStartPosition;
         anim.Play("hurt");
         // Rewinds the clip to its first frame so a reused label does not start part way through.
         anim.Stop();

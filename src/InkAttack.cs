@@ -9,7 +9,7 @@ public class InkAttack : SplashAttack
     {
         base.OnTriggerEnter2D(collision);
         // 오징어 먹물 공격은 유닛들 이속 감소 특징이 있음
-        if (collision.gameObject.layer == 10)
+        if (collision.gameObject.layer == (int)eLayer.BT_ENEMY)
         {
             collision.GetComponent<TastyCastleUnit>().AttackSlow(3f);
         }

@@ -13,8 +13,8 @@ public class Laser : MonoBehaviour {
 	public bool laserShow;
 	public bool laserHide;
 
-	public void Init(Transform target) {
-        target2 = target;
+	public void Init(Transform anchor) {
+        target2 = anchor;
 		laserHide = false;
 		lr.startWidth = 0;
 		lr.endWidth = 0;

@@ -44,8 +44,8 @@ public class Mine : Skill
             EventManager.Instance.onPlaySound(2);
             // Rolls from 0.1 to 100.1 against item 39 as a percent; on success the mine plays the
             // recycle animation instead of the normal one.
-            float rc = UnityEngine.Random.Range(0.1f, 100.1f);
-            if (rc <= DataManager.Instance.GetItemCalculateValue(39))
+            float roll = UnityEngine.Random.Range(0.1f, 100.1f);
+            if (roll <= DataManager.Instance.GetItemCalculateValue(39))
             {
                 anim.Play("skill_mine_recycle");
             }

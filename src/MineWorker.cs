@@ -12,9 +12,9 @@ public class MineWorker : TastyCastleUnit
     {
         // Goods drop when the roll exceeds 80 x (1 - item5/100). With item 5 at 25 the threshold
         // is 60, so there is about a 40% chance.
-        float probabiltyVariable = UnityEngine.Random.Range(0.001f, 100.001f);
+        float roll = UnityEngine.Random.Range(0.001f, 100.001f);
 
-        if (probabiltyVariable > 80f * (1 - DataManager.Instance.GetItemCalculateValue(5) / 100f))
+        if (roll > 80f * (1 - DataManager.Instance.GetItemCalculateValue(5) / 100f))
         {
             EventManager.Instance.onProbabilityGetGoods();
         }

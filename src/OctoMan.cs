@@ -22,13 +22,13 @@ public class OctoMan : TastyCastleUnit
     public void Attack()
     {
         // Facing flag: 1 when turned to y 180, otherwise 0.
-        int addPosition = 0;
+        int direction = 0;
         if (transform.eulerAngles.y == 180)
         {
-            addPosition = 1;
+            direction = 1;
         }
         EventManager.Instance.onPlaySound(57);
         SplashAttack splash = ObjectPool.Instance.GetSpecialAttack("Splash", 2, inkPosition.transform.position).GetComponent<SplashAttack>();
-        splash.Init(theme, CalculateCriticalDamage(), addPosition);
+        splash.Init(theme, CalculateCriticalDamage(), direction);
     }
 }

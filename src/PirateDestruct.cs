@@ -24,13 +24,13 @@ public class PirateDestruct : TastyCastleUnit
     /// </summary>
     public void Attack()
     {
-        int addPosition = 0;
+        int direction = 0;
         if (transform.eulerAngles.y == 180)
         {
-            addPosition = 1;
+            direction = 1;
         }
         SplashAttack splash = ObjectPool.Instance.GetSpecialAttack("Splash", 1, transform.position).GetComponent<SplashAttack>();
-        splash.Init(theme, CalculateCriticalDamage(), addPosition);
+        splash.Init(theme, CalculateCriticalDamage(), direction);
         EventManager.Instance.onPlaySound(51);
         // Runs last so the blast spawns at the unit's position before the unit is returned.
         ReturnUnit();

@@ -24,14 +24,14 @@ public class PirateZombie : TastyCastleUnit
         EventManager.Instance.onPlaySound(47);
         ProjectileAttack bone = ObjectPool.Instance.GetSpecialAttack("Projectile", 7, throwPosition.transform.position).GetComponent<ProjectileAttack>();
         // Direction: -1 when facing y 0 and 1 otherwise; the tower throw always uses -1.
-        int addPosition = 1;
-        if (transform.eulerAngles.y == 00)
+        int direction = 1;
+        if (transform.eulerAngles.y == 0)
         {
-            addPosition = -1;
+            direction = -1;
         }
         if (targetObject != null)
         {
-            bone.Init(theme, targetObject.transform.position, attackDamage, attackRange, addPosition, targetObject.layer, true);
+            bone.Init(theme, targetObject.transform.position, attackDamage, attackRange, direction, targetObject.layer, true);
         }
         else if (isTowerAttack == true)
         {
@@ -40,7 +40,7 @@ public class PirateZombie : TastyCastleUnit
         }
         else
         {
-            bone.Init(theme, targetVector, attackDamage, attackRange, addPosition, 0, true);
+            bone.Init(theme, targetVector, attackDamage, attackRange, direction, 0, true);
         }
         
     }

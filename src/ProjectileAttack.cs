@@ -36,7 +36,7 @@ public class ProjectileAttack : SpecialAttack
         this.startPosition = transform.position;
         this.targetPosition = target;
         // Layer 11 and 12 targets are aimed 2 units higher.
-        if(layer == 11 || layer == 12)
+        if(layer == (int)eLayer.PLAYERRANGE || layer == (int)eLayer.ENEMYRANGE)
         {
             this.targetPosition.y += 2f;
         }
@@ -136,7 +136,7 @@ public class ProjectileAttack : SpecialAttack
                     hitCount++;
                     if (id == 5)
                     {
-                        if (collision.gameObject.layer == 10 || collision.gameObject.layer == 12)
+                        if (collision.gameObject.layer == (int)eLayer.BT_ENEMY || collision.gameObject.layer == (int)eLayer.ENEMYRANGE)
                         {
                             // Id 5 may kill layer 10 or 12 units outright, with a chance of item
                             // value 23 as a percentage.
@@ -148,7 +148,7 @@ public class ProjectileAttack : SpecialAttack
                         collision.GetComponent<TastyCastleObject>().TakeDamage(theme, damage, attackType, transform.position.y);
                     }
 
-                    if (id == 1)
+                    if (id == (int)eProjectiles.Dagger)
                     {
                         if (DataManager.Instance.GetItemCalculateValue(3) > 0)
                         {

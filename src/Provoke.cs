@@ -9,7 +9,7 @@ public class Provoke : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D collision)
     {
-        if (collision.gameObject.layer == 10 || collision.gameObject.layer == 12)
+        if (collision.gameObject.layer == (int)eLayer.BT_ENEMY || collision.gameObject.layer == (int)eLayer.ENEMYRANGE)
         {
             collision.GetComponent<TastyCastleUnit>().TakeAgro(unit);
         }

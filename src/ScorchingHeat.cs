@@ -47,8 +47,7 @@ public class ScorchingHeat : Skill
         EventManager.Instance.onPlaySound(13);
         for (int i = 0; i < unitList.Count; i++)
         {
-            int tempNum = i;
-            unitList[tempNum].TakeDamage((int)eTheme.POISON, damage, TastyCastleObject.eAttackType.FIRE);
+            unitList[i].TakeDamage((int)eTheme.POISON, damage, TastyCastleObject.eAttackType.FIRE);
         }
 
         if(otherObject != null)

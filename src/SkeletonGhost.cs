@@ -21,17 +21,17 @@ public class SkeletonGhost : TastyCastleUnit
     /// </summary>
     public void Attack()
     {
-        int addPosition = 1;
+        int direction = 1;
         if (transform.eulerAngles.y == 180)
         {
-            addPosition = -1;
+            direction = -1;
         }
 
         ProjectileAttack bone = ObjectPool.Instance.GetSpecialAttack("Projectile", 8, throwPosition.transform.position).GetComponent<ProjectileAttack>();
         EventManager.Instance.onPlaySound(48);
         if (targetObject != null)
         {
-            bone.Init(theme, targetObject.transform.position, attackDamage, attackRange, addPosition, targetObject.layer, true);
+            bone.Init(theme, targetObject.transform.position, attackDamage, attackRange, direction, targetObject.layer, true);
         }
         else if (isTowerAttack == true)
         {
@@ -40,7 +40,7 @@ public class SkeletonGhost : TastyCastleUnit
         }
         else
         {
-            bone.Init(theme, targetVector, attackDamage, attackRange, addPosition, 0, true);
+            bone.Init(theme, targetVector, attackDamage, attackRange, direction, 0, true);
         }
 
     }

@@ -48,10 +48,9 @@ public class Slow : Skill
 
     void OnTriggerStay2D(Collider2D collision)
     {
-        if(collision.gameObject.layer == 10)
+        if(collision.gameObject.layer == (int)eLayer.BT_ENEMY)
         {
-            TastyCastleUnit unit = collision.GetComponent<TastyCastleUnit>();
-            unit.TakeSlow();
+            collision.GetComponent<TastyCastleUnit>().TakeSlow();
         }
     }
 }

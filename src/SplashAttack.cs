@@ -116,7 +116,7 @@ public class SplashAttack : SpecialAttack
         if ((collision.CompareTag("EnemyObject") && !isEnemy) || (collision.CompareTag("PlayerObject") && isEnemy))
         {
             // Ground-only splashes skip targets on layers 11 and 12.
-            if (!isFly && (collision.gameObject.layer == 11 || collision.gameObject.layer == 12))
+            if (!isFly && (collision.gameObject.layer == (int)eLayer.PLAYERRANGE || collision.gameObject.layer == (int)eLayer.ENEMYRANGE))
             {
                 return;
             }
@@ -125,7 +125,7 @@ public class SplashAttack : SpecialAttack
             {
                 // Id 3 also slows layer-10 units for 3 s scaled by item value 30; for example 50
                 // gives 4.5 s.
-                if(collision.gameObject.layer == 10 && DataManager.Instance.GetItemCalculateValue(30) != 0)
+                if(collision.gameObject.layer == (int)eLayer.BT_ENEMY && DataManager.Instance.GetItemCalculateValue(30) != 0)
                 {
                     collision.GetComponent<TastyCastleUnit>().AttackSlow(3f * (1f + DataManager.Instance.GetItemCalculateValue(30) / 100f));
                 }

@@ -123,9 +123,9 @@ public class Supportshelling : Skill
     void OnTriggerEnter2D(Collider2D collision)
     {
         // Hostile objects on layer 12 are not hit by the shell.
-        if(collision.CompareTag("EnemyObject") && collision.gameObject.layer != 12)
+        if(collision.CompareTag("EnemyObject") && collision.gameObject.layer != (int)eLayer.ENEMYRANGE)
         {
-            collision.GetComponent<TastyCastleObject>().TakeDamage(4, attackDamage, TastyCastleObject.eAttackType.NONE);
+            collision.GetComponent<TastyCastleObject>().TakeDamage((int)eTheme.POISON, attackDamage, TastyCastleObject.eAttackType.NONE);
         }
     }
 }

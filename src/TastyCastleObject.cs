@@ -107,9 +107,9 @@ public class TastyCastleObject : MonoBehaviour
             if(this.theme == theme)
             {
                 if (theme == (int)eTheme.POISON)
-                    calculatedDamage *= (float)0.1f;
+                    calculatedDamage *= 0.1f;
                 else
-                    calculatedDamage *= (float)0.5f;
+                    calculatedDamage *= 0.5f;
             }
 
             // 양옆으로
@@ -121,7 +121,7 @@ public class TastyCastleObject : MonoBehaviour
             {
                 // Each theme takes 1.5x from the next one in the cycle light, dark, water, fire;
                 // for example, 10 damage becomes 15.
-                calculatedDamage *= (float)1.5f;
+                calculatedDamage *= 1.5f;
             }
 
             // The damage number is shown only while the target is still alive before this hit.

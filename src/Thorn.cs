@@ -69,7 +69,7 @@ public class Thorn : Skill {
             TastyCastleUnit unit = collision.GetComponent<TastyCastleUnit>();
             unitList.Add(unit);
         }
-        if (collision.gameObject.layer == 11) {
+        if (collision.gameObject.layer == (int)eLayer.PLAYERRANGE) {
             TastyCastleUnit unit = collision.GetComponent<TastyCastleUnit>();
             unitListFly.Add(unit);
         }
@@ -84,7 +84,7 @@ public class Thorn : Skill {
             TastyCastleUnit unit = collision.GetComponent<TastyCastleUnit>();
             unitList.Remove(unit);
         }
-        if (collision.gameObject.layer == 11) {
+        if (collision.gameObject.layer == (int)eLayer.PLAYERRANGE) {
             TastyCastleUnit unit = collision.GetComponent<TastyCastleUnit>();
             unitListFly.Remove(unit);
         }
