@@ -379,10 +379,10 @@ public class DataManager
     /// </summary>
     public void DailyCheck()
     {
-        int temp = Int32.Parse(string.Format("{0}{1:00}{2:00}", DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day));
-        if (temp != userInfo.daily_checker)
+        int today = Int32.Parse(string.Format("{0}{1:00}{2:00}", DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day));
+        if (today != userInfo.daily_checker)
         {
-            userInfo.daily_checker = temp;
+            userInfo.daily_checker = today;
             ResetDailyUserInfo();
         }
     } // end method
@@ -396,52 +396,52 @@ public class DataManager
     {
         StageData data = stageDataList.Find(x => x.stage_level == stageNumber);
 
-        List<int> info = new List<int>();
+        List<int> unitIds = new List<int>();
 
-        if (data.village_unit_00 == 1) info.Add(100);
-        if (data.village_unit_01 == 1) info.Add(101);
-        if (data.village_unit_02 == 1) info.Add(102);
-        if (data.village_unit_03 == 1) info.Add(103);
-        if (data.sea_unit_00 == 1) info.Add(104);
-        if (data.sea_unit_01 == 1) info.Add(105);
-        if (data.sea_unit_02 == 1) info.Add(106);
-        if (data.sea_unit_03 == 1) info.Add(107);
-        if (data.castle_unit_00 == 1) info.Add(108);
-        if (data.castle_unit_01 == 1) info.Add(109);
-        if (data.castle_unit_02 == 1) info.Add(110);
-        if (data.castle_unit_03 == 1) info.Add(111);
-        if (data.forest_unit_00 == 1) info.Add(112);
-        if (data.forest_unit_01 == 1) info.Add(113);
-        if (data.forest_unit_02 == 1) info.Add(114);
-        if (data.forest_unit_03 == 1) info.Add(115);
+        if (data.village_unit_00 == 1) unitIds.Add(100);
+        if (data.village_unit_01 == 1) unitIds.Add(101);
+        if (data.village_unit_02 == 1) unitIds.Add(102);
+        if (data.village_unit_03 == 1) unitIds.Add(103);
+        if (data.sea_unit_00 == 1) unitIds.Add(104);
+        if (data.sea_unit_01 == 1) unitIds.Add(105);
+        if (data.sea_unit_02 == 1) unitIds.Add(106);
+        if (data.sea_unit_03 == 1) unitIds.Add(107);
+        if (data.castle_unit_00 == 1) unitIds.Add(108);
+        if (data.castle_unit_01 == 1) unitIds.Add(109);
+        if (data.castle_unit_02 == 1) unitIds.Add(110);
+        if (data.castle_unit_03 == 1) unitIds.Add(111);
+        if (data.forest_unit_00 == 1) unitIds.Add(112);
+        if (data.forest_unit_01 == 1) unitIds.Add(113);
+        if (data.forest_unit_02 == 1) unitIds.Add(114);
+        if (data.forest_unit_03 == 1) unitIds.Add(115);
 
-        return info;
+        return unitIds;
     } // end method
 
     public List<int> GetStageSpawnDataHigh100(int stageNumber)
     {
-        List<int> info = new List<int>();
+        List<int> unitIds = new List<int>();
         // Checks the third formula multiple first, so when a stage matches both multiples the
         // stage 100 spawn set wins.
         if (stageNumber % Instance.stageThemeFormulaDataList[2].multiple == 0)
         {
-            info = GetStageSpawnDataLow100(100);
+            unitIds = GetStageSpawnDataLow100(100);
         }
         else if (stageNumber % Instance.stageThemeFormulaDataList[1].multiple == 0)
         {
             // Random.Range with ints excludes the upper bound, so this picks a stage from 96 to
             // 99.
-            info = GetStageSpawnDataLow100(UnityEngine.Random.Range(96, 100));
+            unitIds = GetStageSpawnDataLow100(UnityEngine.Random.Range(96, 100));
         }
         else
         {
             // Picks one of six fixed stage layouts. The upper bound 6 is exclusive, so all indexes
             // 0 to 5 can be chosen.
             int[] trash = new int[6] { 63, 75, 79, 84, 88, 92 };
-            info = GetStageSpawnDataLow100(trash[UnityEngine.Random.Range(0, 6)]);
+            unitIds = GetStageSpawnDataLow100(trash[UnityEngine.Random.Range(0, 6)]);
         }
 
-        return info;
+        return unitIds;
     } // end method
     #endregion
 
@@ -452,9 +452,9 @@ public class DataManager
     /// </summary>
     public bool GetColonyClearByUnit(int id)
     {
-        ColonyData info = colonyDataList.Find(x => x.reward_kinds == 1 && x.reward_value == id);
+        ColonyData colony = colonyDataList.Find(x => x.reward_kinds == 1 && x.reward_value == id);
 
-        if (colonyInfoList[info.id].colony_clear_state == 1)
+        if (colonyInfoList[colony.id].colony_clear_state == 1)
             return true;
 
         return false;
@@ -462,9 +462,9 @@ public class DataManager
 
     public bool GetColonyClearBySkill(int id)
     {
-        ColonyData info = colonyDataList.Find(x => x.reward_kinds == 2 && x.reward_value == id);
+        ColonyData colony = colonyDataList.Find(x => x.reward_kinds == 2 && x.reward_value == id);
 
-        if (colonyInfoList[info.id].colony_clear_state == 1)
+        if (colonyInfoList[colony.id].colony_clear_state == 1)
             return true;
 
         return false;
@@ -481,13 +481,13 @@ public class DataManager
     /// </summary>
     public AchievementsData GetCurrentAchievementData(int groupId)
     {
-        List<AchievementsData> temp = achievementsDataList.FindAll(x => x.achievement_group_id == groupId);
-        if (temp.Count > achieveInfoList[groupId].achieved_index)
+        List<AchievementsData> tiers = achievementsDataList.FindAll(x => x.achievement_group_id == groupId);
+        if (tiers.Count > achieveInfoList[groupId].achieved_index)
         {
-            return temp[achieveInfoList[groupId].achieved_index];
+            return tiers[achieveInfoList[groupId].achieved_index];
         } // end inner if
 
-        return temp[temp.Count - 1];
+        return tiers[tiers.Count - 1];
     } // end method
     #endregion
 

@@ -27,10 +27,10 @@ public class ObjectPool : MonoBehaviour {
 	public GameObject GetBuildObject(string name) {
         // A list is built on every call, so lookups cost time in proportion to the size of the
         // pool.
-        List<GameObject> o = objectList.FindAll((x) => x.name == name);
+        List<GameObject> matches = objectList.FindAll((x) => x.name == name);
 		GameObject obj;
-		if (o.Count > 0) {
-			obj = o[0];
+		if (matches.Count > 0) {
+			obj = matches[0];
 			obj.SetActive(true);
 			objectList.Remove(obj);
 		} else if (name == "mannequin") {
@@ -48,10 +48,10 @@ public class ObjectPool : MonoBehaviour {
         // Enemy_12.
         if (id < 100) unitName = string.Format("Chara_{0:00}", id);
         else unitName = string.Format("Enemy_{0:00}", id - 100);
-        List<GameObject> o = objectList.FindAll((x) => x.name == unitName);
+        List<GameObject> matches = objectList.FindAll((x) => x.name == unitName);
         GameObject obj;
-        if (o.Count > 0) {
-            obj = o[0];
+        if (matches.Count > 0) {
+            obj = matches[0];
             obj.SetActive(true);
             objectList.Remove(obj);
 		} else {
@@ -86,10 +86,10 @@ public class ObjectPool : MonoBehaviour {
         } else if (type == "Splash") {
             attackName = string.Format("Splash_{0:00}", id);
 		} 
-        List<GameObject> o = objectList.FindAll((x) => x.name == attackName);
+        List<GameObject> matches = objectList.FindAll((x) => x.name == attackName);
         GameObject obj;
-        if (o.Count > 0) {
-			obj = o[0];
+        if (matches.Count > 0) {
+			obj = matches[0];
 			obj.SetActive(true);
 			objectList.Remove(obj);
 		} else {
@@ -101,10 +101,10 @@ public class ObjectPool : MonoBehaviour {
 	}
 
     public GameObject GetBossAttack(int id, Vector3 position) {
-        List<GameObject> o = objectList.FindAll((x) => x.name == string.Format("Boss_Attack{0:00}", id));
+        List<GameObject> matches = objectList.FindAll((x) => x.name == string.Format("Boss_Attack{0:00}", id));
         GameObject obj;
-        if (o.Count > 0) {
-            obj = o[0];
+        if (matches.Count > 0) {
+            obj = matches[0];
             obj.SetActive(true);
             objectList.Remove(obj);
         } else {
@@ -117,11 +117,11 @@ public class ObjectPool : MonoBehaviour {
 
 	public GameObject GetSkill(int id) {
         string skillName = string.Format("Skill_{0:00}", id);
-		List<GameObject> o = objectList.FindAll((x) => x.name == skillName);
+		List<GameObject> matches = objectList.FindAll((x) => x.name == skillName);
 		GameObject obj;
-		if (o.Count > 0) {
-			obj = o[0];
-			obj.gameObject.SetActive(true);
+		if (matches.Count > 0) {
+			obj = matches[0];
+			obj.SetActive(true);
 			objectList.Remove(obj);
 		} else {
 			obj = CreateObject("Skill", id);
@@ -131,10 +131,10 @@ public class ObjectPool : MonoBehaviour {
 	}
 
 	public GameObject GetHurtDamage() {
-        List<GameObject> o = objectList.FindAll((x) => x.name == "HurtDamage");
+        List<GameObject> matches = objectList.FindAll((x) => x.name == "HurtDamage");
 		GameObject obj;
-		if (o.Count > 0) {
-			obj = o[0];
+		if (matches.Count > 0) {
+			obj = matches[0];
 			obj.SetActive(true);
 			objectList.Remove(obj);
 		} else {
@@ -145,10 +145,10 @@ public class ObjectPool : MonoBehaviour {
 	}
 
 	public GameObject GetHitEffect(int id) {
-        List<GameObject> o = objectList.FindAll((x) => x.name == string.Format("HitEffect{0}", id));
+        List<GameObject> matches = objectList.FindAll((x) => x.name == string.Format("HitEffect{0}", id));
 		GameObject obj;
-		if (o.Count > 0) {
-			obj = o[0];
+		if (matches.Count > 0) {
+			obj = matches[0];
 			obj.SetActive(true);
 			objectList.Remove(obj);
 		} else {
@@ -159,24 +159,24 @@ public class ObjectPool : MonoBehaviour {
 	}
 
 	private GameObject CreateObject(string objectType, int id) {
-		GameObject a = ResourceManager.Instance.GetBattleResource(objectType, id);
-		GameObject obj = Instantiate(a);
+		GameObject prefab = ResourceManager.Instance.GetBattleResource(objectType, id);
+		GameObject obj = Instantiate(prefab);
 		// The clone is given the prefab's name, without "(Clone)", so it matches the pool lookups
 		// by name later.
-		obj.name = a.name;
+		obj.name = prefab.name;
 		return obj;
 	}
 
-	public void ReturnObject(GameObject gameObject) {
+	public void ReturnObject(GameObject obj) {
 		// Adds without checking, so returning the same object twice puts it in the list twice.
-		objectList.Add(gameObject);
-		SetObjectParent(gameObject);
+		objectList.Add(obj);
+		SetObjectParent(obj);
 	}
 
-    public void SetObjectParent(GameObject gameObject) {
-		gameObject.transform.SetParent(this.transform);
-		gameObject.transform.position = this.transform.position;
+    public void SetObjectParent(GameObject obj) {
+		obj.transform.SetParent(this.transform);
+		obj.transform.position = this.transform.position;
         // Deactivated last, after it has been moved under the pool.
-        gameObject.SetActive(false);
+        obj.SetActive(false);
     }
 }

@@ -43,7 +43,7 @@ public class TastyCastleUnit : TastyCastleObject
     public Coroutine reinforceRoutine;
 
     public string[] animationName = new string[3];
-    private int[] angle = new int[2] { 180, 0 };
+    private int[] facingAngles = new int[2] { 180, 0 };
 
     /// <summary>
     /// Fills animationName in the order the Animation component lists its states. Index 0 is
@@ -153,26 +153,26 @@ public class TastyCastleUnit : TastyCastleObject
         {
             // A lower y draws in front. At y = 1.25 the sorting order is -125.
             GetComponent<SortingGroup>().sortingOrder = (int)(transform.position.y * -100);
-            int index = 1;
+            int side = 1;
             int dir = -1;
             // Enemies scan layer 9, and allies scan layer 10. Units with range 4 or more also scan
             // layer 11 or 12, which are the units treated as raised by 2 in y elsewhere.
-            int layer = 1 << 9;
+            int layerMask = 1 << 9;
 
             if (attackRange >= 4)
             {
-                layer += (1 << 11);
+                layerMask += (1 << (int)eLayer.PLAYERRANGE);
             }
 
             if (id < 100)
             {
-                index = 0;
+                side = 0;
                 dir = 1;
-                layer = 1 << 10;
+                layerMask = 1 << (int)eLayer.BT_ENEMY;
 
                 if (attackRange >= 4)
                 {
-                    layer += (1 << 12);
+                    layerMask += (1 << (int)eLayer.ENEMYRANGE);
                 }
             }
 
@@ -196,9 +196,9 @@ public class TastyCastleUnit : TastyCastleObject
 
                     if (attackRoutine == null)
                     {
-                        if (transform.eulerAngles.y != angle[index])
+                        if (transform.eulerAngles.y != facingAngles[side])
                         {
-                            transform.eulerAngles = new Vector3(0, angle[index], 0);
+                            transform.eulerAngles = new Vector3(0, facingAngles[side], 0);
                         }
 
                         if (isSlow)
@@ -220,7 +220,7 @@ public class TastyCastleUnit : TastyCastleObject
                 if (tag.Equals("PlayerObject") && transform.localPosition.x >= -3.72f || tag.Equals("EnemyObject") && transform.localPosition.x <= 16.41f)
                 {
                     // The circle of radius 3 is cast range + 3 ahead in the walking direction.
-                    RaycastHit2D castHit = Physics2D.CircleCast(transform.position, 3.0f, Vector2.right * dir, attackRange + 3.0f, layer);
+                    RaycastHit2D castHit = Physics2D.CircleCast(transform.position, 3.0f, Vector2.right * dir, attackRange + 3.0f, layerMask);
 
                     if (castHit)
                     {
@@ -239,7 +239,7 @@ public class TastyCastleUnit : TastyCastleObject
             {
                 targetVector = targetObject.transform.position;
 
-                if (targetObject.layer == 11 || targetObject.layer == 12)
+                if (targetObject.layer == (int)eLayer.PLAYERRANGE || targetObject.layer == (int)eLayer.ENEMYRANGE)
                 {
                     // Units on layer 11/12 are aimed 2 units higher.
                     targetVector.y += 2;
@@ -265,7 +265,7 @@ public class TastyCastleUnit : TastyCastleObject
                     // dropped, so the unit does not turn back for it.
                     if (Vector2.Distance(transform.position, targetObject.transform.position) > this.attackRange + 1)
                     {
-                        if (index == 0)
+                        if (side == 0)
                         {
                             if (transform.position.x > targetObject.transform.position.x)
                             {
@@ -288,7 +288,7 @@ public class TastyCastleUnit : TastyCastleObject
 
                 if (targetObject != null)
                 {
-                    if (index == 0)
+                    if (side == 0)
                     {
                         if (targetObject.transform.position.x < transform.position.x)
                         {
@@ -339,9 +339,9 @@ public class TastyCastleUnit : TastyCastleObject
 
             if (isTowerAttack)
             {
-                if (transform.eulerAngles.y != angle[index])
+                if (transform.eulerAngles.y != facingAngles[side])
                 {
-                    transform.eulerAngles = new Vector3(0, angle[index], 0);
+                    transform.eulerAngles = new Vector3(0, facingAngles[side], 0);
                 }
             }
 
@@ -359,7 +359,7 @@ public class TastyCastleUnit : TastyCastleObject
     
     /// <summary>
     /// Plays the attack clip every attackDelay seconds until isAttack is false at the end of a
-    /// cycle. The subclass Attack() presumably runs from an animation event.
+    /// cycle. The subclass Attack() runs from the attack clip's animation event.
     /// </summary>
     public IEnumerator AttackImpl()
     {
@@ -468,8 +468,8 @@ public class TastyCastleUnit : TastyCastleObject
     {
         // The values from before the buff are restored at the end, which also discards any other
         // change made to them during those 10 s.
-        float originallyDamage = attackDamage;
-        float originallyAttackDelay = attackDelay;
+        float originalDamage = attackDamage;
+        float originalAttackDelay = attackDelay;
 
         attackDamage *= (1 + (float)value / 100);
         // Speed value 20 shortens the delay by 20%, so 1.0 s becomes 0.8 s.
@@ -481,8 +481,8 @@ public class TastyCastleUnit : TastyCastleObject
             reinforceTime += Time.deltaTime;
             if (reinforceTime >= 10)
             {
-                attackDamage = originallyDamage;
-                attackDelay = originallyAttackDelay;
+                attackDamage = originalDamage;
+                attackDelay = originalAttackDelay;
                 break;
             }
             yield return null;
@@ -538,7 +538,7 @@ public class TastyCastleUnit : TastyCastleObject
                 int type = (int)attackType;
                 Vector3 hitPos = transform.position;
 
-                if (gameObject.layer == 11 || gameObject.layer == 12)
+                if (gameObject.layer == (int)eLayer.PLAYERRANGE || gameObject.layer == (int)eLayer.ENEMYRANGE)
                 {
                     hitPos.y += 2;
                 }
@@ -566,9 +566,9 @@ public class TastyCastleUnit : TastyCastleObject
     public void TakeInstantKill(float percent)
     {
         // Gives 0.01 to 100.01. percent 5 succeeds about 5% of the time.
-        float instantKillRate = UnityEngine.Random.Range(0.01f, 100.01f);
+        float roll = UnityEngine.Random.Range(0.01f, 100.01f);
 
-        if (instantKillRate <= percent)
+        if (roll <= percent)
         {
             if (isDie == false)
             {

@@ -25,7 +25,7 @@ public class Turret : MonoBehaviour
 
     private Coroutine attackRoutine;
     public Animation anim;
-    private float attackTime;
+    private float idleTime;
 
     public ParticleSystem shootParticle;
 
@@ -49,7 +49,7 @@ public class Turret : MonoBehaviour
 
         ResetCollider();
 
-        attackTime = 0;
+        idleTime = 0;
     }
 
     public void ResetAngle()
@@ -71,9 +71,9 @@ public class Turret : MonoBehaviour
         if(EventManager.Instance.onGetisPlaying())
         {
             // The turret stays idle for seven seconds of play before it starts scanning.
-            if(attackTime < 7f)
+            if(idleTime < 7f)
             {
-                attackTime += Time.deltaTime;
+                idleTime += Time.deltaTime;
             }
             else
             {
@@ -158,12 +158,12 @@ public class Turret : MonoBehaviour
                         // Bosses and range units get the hit effect; all other targets get the
                         // bullet effect.
                         SplashAttack turretArrow = ObjectPool.Instance.GetSpecialAttack("Splash", (int)eObject.SPLASH_HIT, targetPos).GetComponent<SplashAttack>();
-                        turretArrow.Init(4, attackDamage, 1, targetObject);
+                        turretArrow.Init((int)eTheme.POISON, attackDamage, 1, targetObject);
                     }
                     else
                     {
                         SplashAttack turretArrow = ObjectPool.Instance.GetSpecialAttack("Splash", (int)eObject.SPLASH_BULLET, targetPos).GetComponent<SplashAttack>();
-                        turretArrow.Init(4, attackDamage, 1, targetObject);
+                        turretArrow.Init((int)eTheme.POISON, attackDamage, 1, targetObject);
                     }
 
                 }
@@ -172,7 +172,7 @@ public class Turret : MonoBehaviour
             {
                 SplashAttack turretArrow = ObjectPool.Instance.GetSpecialAttack("Splash", (int)eObject.SPLASH_HIT, targetPos).GetComponent<SplashAttack>();
                 if (transform.root.GetComponent<GameLauncher>().arrObject[1] != null)
-                turretArrow.Init(4, attackDamage, 1, transform.root.GetComponent<GameLauncher>().arrObject[1].gameObject);
+                turretArrow.Init((int)eTheme.POISON, attackDamage, 1, transform.root.GetComponent<GameLauncher>().arrObject[1].gameObject);
             }
         }
     }
