@@ -8,7 +8,7 @@ public class EventManager
 {
     public static EventManager Instance;
 
-    public bool isOne = false;
+    public bool isLauncherAwoken = false;
 
     #region 딜리게이트
     public ObjectReturnEvent onReturn; // 오브젝트 풀링

@@ -47,7 +47,7 @@ public class GameLauncher : MonoBehaviour
     int normalModeStageCount;
 
     //for caution endgame use once
-    bool isGameChecker;
+    bool isGameEnded;
 
     //Normal Game Mob arsenal
     List<int> enemySpawnList;
@@ -199,7 +199,7 @@ public class GameLauncher : MonoBehaviour
     Vector3 outCastleCameraPosition;
 
     //Switcher
-    bool isCameraPosition;
+    bool isInCastleView;
 
     // hp slider
     UISlider[] arrHpBar;
@@ -262,9 +262,9 @@ public class GameLauncher : MonoBehaviour
     {
         // A second Awake (for example, after reloading the scene) first resets delegates left over
         // from the previous instance.
-        if (EventManager.Instance.isOne)
+        if (EventManager.Instance.isLauncherAwoken)
             EventManager.Instance.DelegateInit();
-        EventManager.Instance.isOne = true;
+        EventManager.Instance.isLauncherAwoken = true;
 
         gpgs.Init();
         skillSelector = GetComponent<SkillSelector>();
@@ -326,7 +326,7 @@ public class GameLauncher : MonoBehaviour
 
         this.gameMode = gameMode;
 
-        isGameChecker = false;
+        isGameEnded = false;
 
         arrObject[0].Init(DataManager.Instance.GetSkillCalculateValueByInt(0));
         if (gameMode == eGameMode.NORMAL)
@@ -494,7 +494,7 @@ public class GameLauncher : MonoBehaviour
         DataManager.Instance.PlusAchievementInfoValue(1, killCount);
         // Ensures the result popup and its rewards are issued once per game, even if EndGame fires
         // more than once. The kill count above is added on every call.
-        if (!isGameChecker)
+        if (!isGameEnded)
         {
             EventManager.Instance.onStopSound(1);
             if (gameMode == eGameMode.NORMAL)
@@ -532,7 +532,7 @@ public class GameLauncher : MonoBehaviour
                     ShowSynevanFailPopup();
                 }
             }
-            isGameChecker = true;
+            isGameEnded = true;
         }
     }
 
@@ -653,9 +653,9 @@ public class GameLauncher : MonoBehaviour
         return ui_Incastle.arrManneBtn[id].ReturnCost();
     }
 
-    public void ChangeGameState(bool boolean)
+    public void ChangeGameState(bool isPlaying)
     {
-        isPlayingGame = boolean;
+        isPlayingGame = isPlaying;
     }
 
     public bool GetIsPlayGame()
@@ -935,18 +935,17 @@ public class GameLauncher : MonoBehaviour
             option.saveBtn.onClick.Add(new EventDelegate(() =>
             {
                 EventManager.Instance.onPlaySound(3);
-                UI_Base loading = Instantiate(ResourceManager.Instance.GetUIResource("Option/UI_Loading")).GetComponent<UI_Base>();
+                UI_Base loading = Instantiate(ResourceManager.Instance.GetUIResource("Option/UI_Loading"));
                 loading.SetUIParent(ui_Lobby.transform);
-                gpgs.SaveData((result, result2) =>
+                gpgs.SaveData((isSaved, _) =>
                 {
                     loading.Close();
                     EventManager.Instance.onPlaySound(4);
-                    bool value = result;
 
                     UI_Popup_Save popup = Instantiate(ResourceManager.Instance.GetUIResource("Option/UI_Popup_Save")).GetComponent<UI_Popup_Save>();
                     popup.transform.localPosition = Vector3.zero;
                     popup.SetUIParent(ui_Lobby.transform);
-                    if (value)
+                    if (isSaved)
                     {
                         popup.saveInfoObject[0].SetActive(true);
                     }
@@ -970,21 +969,20 @@ public class GameLauncher : MonoBehaviour
                 loadconfirm.okBtn.onClick.Add(new EventDelegate(() =>
                 {
                     EventManager.Instance.onPlaySound(3);
-                    UI_Base loading = Instantiate(ResourceManager.Instance.GetUIResource("Option/UI_Loading")).GetComponent<UI_Base>();
+                    UI_Base loading = Instantiate(ResourceManager.Instance.GetUIResource("Option/UI_Loading"));
                     loading.SetUIParent(ui_Lobby.transform);
-                    gpgs.LoadData((result, result2) =>
+                    gpgs.LoadData((isConnected, hasSavedData) =>
                     {
                         EventManager.Instance.onPlaySound(4);
                         loading.Close();
-                        bool value = result;
 
                         UI_Popup_Load popup = Instantiate(ResourceManager.Instance.GetUIResource("Option/UI_Popup_Load")).GetComponent<UI_Popup_Load>();
                         popup.transform.localPosition = Vector3.zero;
                         popup.SetUIParent(ui_Lobby.transform);
-                        popup.Init(value);
-                        if (value)
+                        popup.Init(isConnected);
+                        if (isConnected)
                         {
-                            if (result2)
+                            if (hasSavedData)
                             {
                                 loadingDim.SetActive(true);
                                 popup.loadInfoObject[0].SetActive(true);
@@ -1312,8 +1310,8 @@ public class GameLauncher : MonoBehaviour
         ui_Ingame.changeBtn.onClick.Add(new EventDelegate(() =>
         {
             EventManager.Instance.onPlaySound(2);
-            isCameraPosition = !isCameraPosition;
-            if (isCameraPosition)
+            isInCastleView = !isInCastleView;
+            if (isInCastleView)
             {
                 ui_Ingame.changeBtn.GetComponent<UISprite>().flip = UIBasicSprite.Flip.Horizontally;
                 ui_Outcastle.Hide();
@@ -1570,7 +1568,7 @@ public class GameLauncher : MonoBehaviour
         if (value > 0)
             ui_Ingame.arrHpLabel[type].text = string.Format("{0:0}%", Mathf.Ceil(value * 100f));
         else
-            ui_Ingame.arrHpLabel[type].text = string.Format("0%");
+            ui_Ingame.arrHpLabel[type].text = "0%";
     }
 
     #endregion
@@ -1590,30 +1588,30 @@ public class GameLauncher : MonoBehaviour
         List<UpgradeFormulaData> formulaDataList = DataManager.Instance.GetDataList<UpgradeFormulaData>();
         for (int tabIndex = 0; tabIndex < 4; tabIndex++)
         {
-            List<UpgradeData> array = upgradeDataList.FindAll(x => x.tab_group == tabIndex);
+            List<UpgradeData> tabUpgradeList = upgradeDataList.FindAll(x => x.tab_group == tabIndex);
             List<SkillData> skillDataList = DataManager.Instance.GetDataList<SkillData>();
             int index = tabIndex;
-            for (int gridIndex = 0; gridIndex < array.Count; gridIndex++)
+            for (int gridIndex = 0; gridIndex < tabUpgradeList.Count; gridIndex++)
             {
                 // In tab 2, entries after the fourth are listed only once the colony tied to that
                 // skill is cleared.
                 if (index == 2 && gridIndex > 3)
                 {
-                    UpgradeData Empty = array.Find(x => x.tab_group_id == gridIndex);
-                    if (DataManager.Instance.GetColonyClearBySkill(Empty.id) == false)
+                    UpgradeData upgradeData = tabUpgradeList.Find(x => x.tab_group_id == gridIndex);
+                    if (DataManager.Instance.GetColonyClearBySkill(upgradeData.id) == false)
                         continue;
                 }
                 var upgradeListObject = Instantiate(ResourceManager.Instance.GetUIResource("Upgrade/UI_UpgradeList"));
                 upgradeListObject.gameObject.name = "UI_UpgradeList";
                 upgradeListObject.SetUIParent(popupUpgrade.arrGridList[index].transform);
-                upgradeListObject.gameObject.AddComponent<UI_Bind_UpgradeList>().Init(array.Find(x => x.tab_group_id == gridIndex), () =>
+                upgradeListObject.gameObject.AddComponent<UI_Bind_UpgradeList>().Init(tabUpgradeList.Find(x => x.tab_group_id == gridIndex), () =>
                 {
                     EventManager.Instance.onRefreshGoods();
                 }, (skillId) => 
                 {
                     isSkillPress = true;
                     popupUpgrade.selectSpriteObject.SetActive(true);
-                    popupUpgrade.selectSkillSprite.spriteName = skillDataList.Find(x => x.id == array.Find(y => y.tab_group_id == skillId).id).res_name;
+                    popupUpgrade.selectSkillSprite.spriteName = skillDataList.Find(x => x.id == tabUpgradeList.Find(y => y.tab_group_id == skillId).id).res_name;
                     popupUpgrade.selectSpriteObject.GetComponent<SkillEquip>().Init(skillId);
                     skillIconObject = popupUpgrade.selectSpriteObject;
                 });
@@ -1661,11 +1659,11 @@ public class GameLauncher : MonoBehaviour
         ui_Upgrade.table.Reposition();
     }
 
-    void UpgradeListTabChange(UI_Popup_Upgrade popupUpgrade, int i)
+    void UpgradeListTabChange(UI_Popup_Upgrade popupUpgrade, int tabIndex)
     {
         popupUpgrade.arrGridList[upgradeTabIndex].transform.parent.parent.gameObject.SetActive(false);
-        popupUpgrade.arrGridList[i].transform.parent.parent.gameObject.SetActive(true);
-        upgradeTabIndex = i;
+        popupUpgrade.arrGridList[tabIndex].transform.parent.parent.gameObject.SetActive(true);
+        upgradeTabIndex = tabIndex;
     }
     #endregion
 
@@ -1719,27 +1717,26 @@ public class GameLauncher : MonoBehaviour
 
     void DisplayItemList(UI_Popup_ItemDex popup, List<ItemData> dataList)
     {
-        int index1 = 0;
-        int index2 = 0;
+        int rowIndex = 0;
+        int columnIndex = 0;
 
         for (int i = 0; i < dataList.Count; i++)
         {
             int index = i;
             // Item rows hold 7 entries each. Items 0–6 go in row 0, items 7–13 in row 1, and so
             // on.
-            if (index2 == 7)
+            if (columnIndex == 7)
             {
-                index1++;
-                index2 = 0;
+                rowIndex++;
+                columnIndex = 0;
             }
             UI_ItemList itemList = Instantiate(ResourceManager.Instance.GetUIResource("ItemList/UI_ItemList")).GetComponent<UI_ItemList>();
-            itemList.SetUIParent(popup.arrHorizontalGrid[index1].transform);
+            itemList.SetUIParent(popup.arrHorizontalGrid[rowIndex].transform);
 
             ItemInfo itemInfo = DataManager.Instance.GetItemInfo(dataList[index].id);
             for (int j = 0; j < itemInfo.item_level; j++)
             {
-                var tempIndex = j;
-                itemList.arrStarObject[tempIndex].SetActive(true);
+                itemList.arrStarObject[j].SetActive(true);
             }
             // The upgrade marker shows when the stack reaches 25, 50 or 75 at levels 0, 1 or 2.
             if ((itemInfo.item_level == 0 && itemInfo.item_amount == 25) || (itemInfo.item_level == 1 && itemInfo.item_amount == 50) || (itemInfo.item_level == 2 && itemInfo.item_amount == 75))
@@ -1769,7 +1766,7 @@ public class GameLauncher : MonoBehaviour
                 }));
             }
 
-            index2++;
+            columnIndex++;
         }
         popup.arrHorizontalGrid[0].Reposition();
         popup.arrHorizontalGrid[1].Reposition();
@@ -1784,14 +1781,14 @@ public class GameLauncher : MonoBehaviour
         for (int i = 0; i < 4; i++)
         {
             int index1 = i;
-            int childCount = popup.arrHorizontalGrid[index1].gameObject.transform.childCount;
+            int childCount = popup.arrHorizontalGrid[index1].transform.childCount;
             for (int index2 = 0; index2 < childCount; index2++)
             {
                 // Reparenting moves the first child out of the grid, so index 0 always points at
                 // the next item.
-                UI_ItemList Empty = popup.arrHorizontalGrid[index1].GetChild(0).GetComponent<UI_ItemList>();
-                Empty.SetUIParent(ui_LobbyMenu.transform);
-                Empty.Close();
+                UI_ItemList itemList = popup.arrHorizontalGrid[index1].GetChild(0).GetComponent<UI_ItemList>();
+                itemList.SetUIParent(ui_LobbyMenu.transform);
+                itemList.Close();
             }
             popup.arrHorizontalGrid[index1].Reposition();
         }
@@ -1832,20 +1829,18 @@ public class GameLauncher : MonoBehaviour
         //complete rewarded achievement
         for (int index = 8; index < 8 + 4; index++)
         {
-            int index2 = index;
             UI_Bind_AchievementList achievementList = Instantiate(ResourceManager.Instance.GetUIResource("Achievements/UI_AchievementList")).GetComponent<UI_Bind_AchievementList>();
             achievementList.SetUIParent(popup.achieveGrid.transform);
             achievementList.BgSprite.color = new Color(0f, 1f, (float)9 / 255);
-            achievementList.Init(DataManager.Instance.GetCurrentAchievementData(index2));
+            achievementList.Init(DataManager.Instance.GetCurrentAchievementData(index));
         }
 
         //incomplete achievement
         for (int index = 0; index < 8; index++)
         {
-            int index2 = index;
             UI_Bind_AchievementList achievementList = Instantiate(ResourceManager.Instance.GetUIResource("Achievements/UI_AchievementList")).GetComponent<UI_Bind_AchievementList>();
             achievementList.SetUIParent(popup.achieveGrid.transform);
-            achievementList.Init(DataManager.Instance.GetCurrentAchievementData(index2));
+            achievementList.Init(DataManager.Instance.GetCurrentAchievementData(index));
         }
 
         popup.achieveGrid.Reposition();
@@ -1892,8 +1887,7 @@ public class GameLauncher : MonoBehaviour
             dicUnitList[id]++;
             for (int i = 0; i < ui_Incastle.unitGrid.transform.childCount; i++)
             {
-                int index = i;
-                UI_Bind_UnitList buList = ui_Incastle.unitGrid.transform.GetChild(index).GetComponent<UI_Bind_UnitList>();
+                UI_Bind_UnitList buList = ui_Incastle.unitGrid.transform.GetChild(i).GetComponent<UI_Bind_UnitList>();
                 if (buList.id == id)
                 {
                     buList.valueChange(dicUnitList[id]);
@@ -1947,8 +1941,7 @@ public class GameLauncher : MonoBehaviour
             dicUnitList[id]--;
             for (int i = 0; i < ui_Incastle.unitGrid.transform.childCount; i++)
             {
-                int index = i;
-                UI_Bind_UnitList buList = ui_Incastle.unitGrid.transform.GetChild(index).GetComponent<UI_Bind_UnitList>();
+                UI_Bind_UnitList buList = ui_Incastle.unitGrid.transform.GetChild(i).GetComponent<UI_Bind_UnitList>();
                 if (buList.id == id)
                 {
                     buList.valueChange(dicUnitList[id]);
@@ -1993,12 +1986,12 @@ public class GameLauncher : MonoBehaviour
 
         // Jewel box prices start at 150, less the percentage from skill 21. A value of 20 gives
         // 150 × 0.8 = 120.
-        float rand = 1f - (DataManager.Instance.GetSkillCalculateValueByInt(21) / 100f);
+        float costRate = 1f - (DataManager.Instance.GetSkillCalculateValueByInt(21) / 100f);
 
         for (int i = 0; i < 4; i++)
         {
             int index = i;
-            ui_Incastle.arrJewelBtn[index].Init(150f * rand, index);
+            ui_Incastle.arrJewelBtn[index].Init(150f * costRate, index);
             // Handlers are cleared first, so the handler is not added again on each game start.
             ui_Incastle.arrJewelBtn[index].button.onClick.Clear();
 
@@ -2112,7 +2105,7 @@ public class GameLauncher : MonoBehaviour
     public void RefreshIngameUI()
     {
         outCastleCameraPosition = new Vector3(20f, 0f, -10f);
-        isCameraPosition = false;
+        isInCastleView = false;
         Camera.main.transform.position = outCastleCameraPosition;
         ui_Outcastle.Show();
         ui_Incastle.Hide();
@@ -2236,19 +2229,19 @@ public class GameLauncher : MonoBehaviour
         ui_Ingame.warningSprite.GetComponent<Animation>().Stop();
         popup.SetUIParent(ui_Ingame.transform);
 
-        ColonyData colonyInfo = DataManager.Instance.GetColonyData(colonyNumber);
-        switch (colonyInfo.reward_kinds)
+        ColonyData colonyData = DataManager.Instance.GetColonyData(colonyNumber);
+        switch (colonyData.reward_kinds)
         {
             case 0:
                 popup.arrTab[0].SetActive(true);
-                popup.crystalReward.text = string.Format("60초당\n수정 {0} 생산", colonyInfo.reward_value);
+                popup.crystalReward.text = string.Format("60초당\n수정 {0} 생산", colonyData.reward_value);
                 // Colony crystal rewards add to the per-minute rate used by GetColonyCrystal and
                 // by the offline reward.
-                DataManager.Instance.userInfo.colony_reward_minutePerCrystal += colonyInfo.reward_value;
+                DataManager.Instance.userInfo.colony_reward_minutePerCrystal += colonyData.reward_value;
                 break;
             case 1:
                 popup.arrTab[1].SetActive(true);
-                UnitData unitData = DataManager.Instance.GetUnitData(colonyInfo.reward_value);
+                UnitData unitData = DataManager.Instance.GetUnitData(colonyData.reward_value);
                 popup.charaSprite.spriteName = unitData.res_name;
                 popup.charaName.text = unitData.name;
                 break;
@@ -2256,7 +2249,7 @@ public class GameLauncher : MonoBehaviour
                 popup.arrTab[2].SetActive(true);
                 // The skill is looked up by list position, not by id, so reward_value must be an
                 // index into the SkillData list.
-                SkillData skillData = DataManager.Instance.GetDataList<SkillData>()[colonyInfo.reward_value];
+                SkillData skillData = DataManager.Instance.GetDataList<SkillData>()[colonyData.reward_value];
                 popup.skillSprite.spriteName = skillData.res_name;
                 popup.skillName.text = skillData.name;
                 break;
@@ -2529,7 +2522,7 @@ public class GameLauncher : MonoBehaviour
             }
 
             // Camera dragging applies only to the outside view in non-raid modes.
-            if (isCameraPosition == false && gameMode != eGameMode.SYNEVAN)
+            if (isInCastleView == false && gameMode != eGameMode.SYNEVAN)
             {
                 if (Input.GetMouseButtonDown(0))
                 {
@@ -2754,10 +2747,10 @@ public class GameLauncher : MonoBehaviour
             #endregion
             if (gameMode != eGameMode.SYNEVAN)
             {
-                // Shows the warning while anything on layers 10 or 12 is in a 5x5 box swept 10
-                // units to the right from warningVector (x = 14).
-                RaycastHit2D LeftHit = Physics2D.BoxCast(warningVector, Vector2.one * 5, 0, Vector2.right, 10f, 1 << 10 | 1 << 12);
-                if (LeftHit == true)
+                // Shows the warning while anything on layers BT_ENEMY or ENEMYRANGE is in a 5x5 box
+                // swept 10 units to the right from warningVector (x = 14).
+                RaycastHit2D enemyHit = Physics2D.BoxCast(warningVector, Vector2.one * 5, 0, Vector2.right, 10f, 1 << (int)eLayer.BT_ENEMY | 1 << (int)eLayer.ENEMYRANGE);
+                if (enemyHit == true)
                 {
                     ui_Ingame.warningSprite.SetActive(true);
                 }
