@@ -121,9 +121,9 @@ public class App : MonoBehaviour
         }
     }
 
-    public IEnumerator WaitForDelay(float f, System.Action onComplete)
+    public IEnumerator WaitForDelay(float seconds, System.Action onComplete)
     {
-        yield return new WaitForSeconds(f);
+        yield return new WaitForSeconds(seconds);
         onComplete();
     }
 

@@ -35,10 +35,10 @@ public class SkillInfoDisplay : UIButtonMessage
         // only after data is set.
         if (m_press && data.skill_type == 1)
         {
-            float y2 = UICamera.mainCamera.ScreenToViewportPoint(Input.mousePosition).y;
+            float currentY = UICamera.mainCamera.ScreenToViewportPoint(Input.mousePosition).y;
             // A vertical drag over 5% of the viewport cancels the hold, so scrolling the list does
             // not open a popup.
-            if (Mathf.Abs(y2 - posY) > 0.05f)
+            if (Mathf.Abs(currentY - posY) > 0.05f)
             {
                 m_press = false;
             }
@@ -48,9 +48,9 @@ public class SkillInfoDisplay : UIButtonMessage
             // every frame.
             if (elapsedTime >= 1f)
             {
-                UI_Base obj2 = Instantiate(ResourceManager.Instance.GetUIResource("Skill/UI_Popup_SkillInfo"));
-                obj2.SetUIParent(transform.parent.parent.parent.parent);
-                obj2.GetComponent<UI_Bind_SkillInfo>().Init(data);
+                UI_Base popup = Instantiate(ResourceManager.Instance.GetUIResource("Skill/UI_Popup_SkillInfo"));
+                popup.SetUIParent(transform.parent.parent.parent.parent);
+                popup.GetComponent<UI_Bind_SkillInfo>().Init(data);
 
                 m_press = false;
             }

@@ -10,8 +10,8 @@ public class UI_Base : MonoBehaviour {
     /// </summary>
     public Animation uiAnim;
 
-    private float StartTime;
-    private float second;
+    private float lastRealTime;
+    private float realDeltaTime;
     private bool isAnim;
     private string animName;
 
@@ -40,7 +40,7 @@ public class UI_Base : MonoBehaviour {
     /// </summary>
     public void PlayAnimationByTimeZero(string name)
     {
-        StartTime = Time.realtimeSinceStartup;
+        lastRealTime = Time.realtimeSinceStartup;
         isAnim = true;
         animName = name;
         uiAnim.Play(animName);
@@ -48,19 +48,19 @@ public class UI_Base : MonoBehaviour {
     }
 
     /// <summary>
-    /// Runs every frame and keeps StartTime current, so the first step after
+    /// Runs every frame and keeps lastRealTime current, so the first step after
     /// PlayAnimationByTimeZero is only one frame of real time.
     /// </summary>
     void Update()
     {
-        second = Time.realtimeSinceStartup - StartTime;
-        StartTime = Time.realtimeSinceStartup;
+        realDeltaTime = Time.realtimeSinceStartup - lastRealTime;
+        lastRealTime = Time.realtimeSinceStartup;
 
         if (isAnim && uiAnim.isPlaying)
         {
             // Advances the clip by real elapsed seconds; at 60 fps each frame adds about 0.0167
             // seconds regardless of time scale.
-            uiAnim[animName].time += second;
+            uiAnim[animName].time += realDeltaTime;
         }
         else
         {

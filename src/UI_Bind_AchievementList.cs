@@ -21,7 +21,7 @@ public class UI_Bind_AchievementList : UI_Base
 
     public AchievementsData data;
 
-    public new UISprite BgSprite;
+    public UISprite BgSprite;
 
     int reward;
 
@@ -73,14 +73,14 @@ public class UI_Bind_AchievementList : UI_Base
         if(reward == -1)
         {
             var stageRewardDatas = DataManager.Instance.GetDataList<StageRewardData>();
-            var count = DataManager.Instance.userInfo.best_stage;
+            var bestStage = DataManager.Instance.userInfo.best_stage;
 
-            if (count == 0)
+            if (bestStage == 0)
                 reward = 10;
-            else if (count <= 100)
-                reward = stageRewardDatas.Find(x => x.stage_level == count).reward_amount;
+            else if (bestStage <= 100)
+                reward = stageRewardDatas.Find(x => x.stage_level == bestStage).reward_amount;
             else
-                reward = 7000 + (count - 100) * 200;
+                reward = 7000 + (bestStage - 100) * 200;
 
             reward *= 2;
             // Capped at 99999999.

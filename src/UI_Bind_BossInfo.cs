@@ -77,9 +77,9 @@ public class UI_Bind_BossInfo : UI_Base
             EventManager.Instance.onPlaySound(2);
             // Resource index is id minus 200, so id 201 loads index 1. The lambda reads difficulty
             // on click, so the level currently shown is used.
-            BossObject master = GameObject.Instantiate(ResourceManager.Instance.GetBattleResource("Boss", id - 200)).GetComponent<BossObject>();
-            master.InitBoss(unitData, difficulty);
-            EventManager.Instance.onSetBoss(master);
+            BossObject boss = GameObject.Instantiate(ResourceManager.Instance.GetBattleResource("Boss", id - 200)).GetComponent<BossObject>();
+            boss.InitBoss(unitData, difficulty);
+            EventManager.Instance.onSetBoss(boss);
             EventManager.Instance.onStartGame(GameLauncher.eGameMode.SYNEVAN, difficulty);
         }));
 

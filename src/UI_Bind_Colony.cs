@@ -20,7 +20,7 @@ public class UI_Bind_Colony : UI_Base {
     //정보
     private int colonyReward; //식민지 보상
     private int colonyClear; //식민지 클리어 수
-    private int number; //식민지 버튼 번호
+    private int selectedColonyId; //식민지 버튼 번호
     private int colonyTabIndex;
 
     Coroutine moveRoutine;
@@ -32,9 +32,7 @@ public class UI_Bind_Colony : UI_Base {
     void Awake() {
 
         for (int i = 0; i < 120; i++) {
-            // Copies the loop index so each button keeps its own id.
-            int id = i;
-            arrColonyButtons[id].Init(id, ColonyPopupView);
+            arrColonyButtons[i].Init(i, ColonyPopupView);
         }
 
         //닫기 버튼
@@ -72,8 +70,8 @@ public class UI_Bind_Colony : UI_Base {
         colonyInfo.startBtn.onClick.Add(new EventDelegate(delegate () {
             EventManager.Instance.onPlaySound(2);
             colonyInfo.Hide();
-            // Uses number, which ColonyInfoView set to the id of the colony last tapped.
-            EventManager.Instance.onStartGame(GameLauncher.eGameMode.COLONY, number);
+            // Uses selectedColonyId, which ColonyInfoView set to the id of the colony last tapped.
+            EventManager.Instance.onStartGame(GameLauncher.eGameMode.COLONY, selectedColonyId);
         }));
         // Assigns rather than adds, so only the latest colony screen gets state changes.
         EventManager.Instance.onColonyButtonStateChange = ColonyStateChange;
@@ -116,21 +114,21 @@ public class UI_Bind_Colony : UI_Base {
     /// and clipOffset in opposite directions keeps the view aligned.
     /// </summary>
     IEnumerator moveImpl(Vector3 position) {
-        Vector3 vec = new Vector3(-position.x, -position.y - 50, 0);
-        Vector2 vec2 = new Vector2(position.x, position.y + 50);
-        Vector3 positionVector = vec - colonyScrollViewPanel.transform.localPosition;
-        Vector2 offsetVector = vec2 - colonyScrollViewPanel.clipOffset;
+        Vector3 targetPosition = new Vector3(-position.x, -position.y - 50, 0);
+        Vector2 targetClipOffset = new Vector2(position.x, position.y + 50);
+        Vector3 positionVector = targetPosition - colonyScrollViewPanel.transform.localPosition;
+        Vector2 offsetVector = targetClipOffset - colonyScrollViewPanel.clipOffset;
 
-        float sum = 0;
+        float elapsed = 0;
         while (true) {
             // Covers 6 times the gap per second; after about 0.16 seconds roughly 96% is covered,
             // then the final position is set exactly.
             colonyScrollViewPanel.transform.localPosition += positionVector * Time.deltaTime * 6f;
             colonyScrollViewPanel.clipOffset += offsetVector * Time.deltaTime * 6f;
-            sum += Time.deltaTime;
-            if (sum > .16f) {
-                colonyScrollViewPanel.transform.localPosition = vec;
-                colonyScrollViewPanel.clipOffset = vec2;
+            elapsed += Time.deltaTime;
+            if (elapsed > .16f) {
+                colonyScrollViewPanel.transform.localPosition = targetPosition;
+                colonyScrollViewPanel.clipOffset = targetClipOffset;
                 break;
             }
             yield return null;
@@ -149,8 +147,8 @@ public class UI_Bind_Colony : UI_Base {
     void ColonyInfoView(int id) {
 
         colonyInfo.Show();
-        number = id;
-        int value = DataManager.Instance.GetColonyInfo(id).colony_clear_state;
+        selectedColonyId = id;
+        int clearState = DataManager.Instance.GetColonyInfo(id).colony_clear_state;
         ColonyData data = DataManager.Instance.GetColonyData(id);
         if (data.reward_kinds == 0) {
             colonyInfo.arrTab[0].SetActive(true);
@@ -178,7 +176,7 @@ public class UI_Bind_Colony : UI_Base {
         }
 
         // Cleared colonies hide the start button and shift the panel down 30 to fill the gap.
-        if (value == 1) {
+        if (clearState == 1) {
             colonyInfo.startBtn.gameObject.SetActive(false);
             colonyInfo.colonyInfoObject.transform.localPosition = Vector3.down * 30;
         }

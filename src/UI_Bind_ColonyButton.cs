@@ -37,7 +37,7 @@ public class UI_Bind_ColonyButton : UI_Base {
     /// </summary>
     public void StateChange() {
         stageLabel.gameObject.SetActive(false);
-        accentObject.gameObject.SetActive(false);
+        accentObject.SetActive(false);
         colonySprite.spriteName = "castle_large";
         colonyButton.normalSprite = "castle_large";
     }

@@ -17,7 +17,7 @@ public class UI_Bind_MannequinButton : MonoBehaviour {
     public float[] arrCost;
 
     public GameObject dimObject;
-    bool isOpener;
+    bool isUnlocked;
     /// <summary>
     /// Only when lockObject is set is the unit gated by a colony clear; without it the unit is
     /// always open.
@@ -62,17 +62,17 @@ public class UI_Bind_MannequinButton : MonoBehaviour {
         //식민지 잠금해제 여부
         if (lockObject != null) {
             if (DataManager.Instance.GetColonyClearByUnit(id)) {
-                isOpener = true;
+                isUnlocked = true;
                 lockObject.SetActive(false);
             }
         }
         else {
-            isOpener = true;
+            isUnlocked = true;
         }
 
         // On start every jewel is assumed to hold the skill 19 amount for the dim check.
-        float mannequinCost = DataManager.Instance.GetSkillCalculateValueByFloat(19);
-        RefreshMannequinIcon(new float[] { mannequinCost, mannequinCost, mannequinCost, mannequinCost });
+        float startJewels = DataManager.Instance.GetSkillCalculateValueByFloat(19);
+        RefreshMannequinIcon(new float[] { startJewels, startJewels, startJewels, startJewels });
         EventManager.Instance.onMannequinCost += RefreshMannequinIcon;
     }
 
@@ -80,8 +80,8 @@ public class UI_Bind_MannequinButton : MonoBehaviour {
     /// True only if every one of the four costs is at most the held jewels of that colour.
     /// </summary>
     public bool BuildableMannequin() {
-        float[] cost = EventManager.Instance.onGetIngameJewel();
-        if (arrCost[0] <= cost[0] && arrCost[1] <= cost[1] && arrCost[2] <= cost[2] && arrCost[3] <= cost[3]) {
+        float[] jewels = EventManager.Instance.onGetIngameJewel();
+        if (arrCost[0] <= jewels[0] && arrCost[1] <= jewels[1] && arrCost[2] <= jewels[2] && arrCost[3] <= jewels[3]) {
             return true;
         }
         else {
@@ -127,9 +127,9 @@ public class UI_Bind_MannequinButton : MonoBehaviour {
     /// <summary>
     /// Locked units never change dim state here, whatever the jewels.
     /// </summary>
-    public void RefreshMannequinIcon(float[] cost) {
-        if (isOpener) {
-        if (arrCost[0] <= cost[0] && arrCost[1] <= cost[1] && arrCost[2] <= cost[2] && arrCost[3] <= cost[3]) {
+    public void RefreshMannequinIcon(float[] jewels) {
+        if (isUnlocked) {
+        if (arrCost[0] <= jewels[0] && arrCost[1] <= jewels[1] && arrCost[2] <= jewels[2] && arrCost[3] <= jewels[3]) {
             dimObject.SetActive(false);
         }
         else {

@@ -144,8 +144,7 @@ public class UI_Bind_RandomBoxResult : UI_Base
         {
             if (anim.isPlaying)
             {
-                float totaltime = anim["UI_RandomBox"].length;
-                anim["UI_RandomBox"].time = totaltime;
+                anim["UI_RandomBox"].time = anim["UI_RandomBox"].length;
                 isRotate = true;
                 lightSprite.alpha = 1f;
             }

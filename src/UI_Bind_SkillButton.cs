@@ -59,8 +59,8 @@ public class UI_Bind_SkillButton : MonoBehaviour {
         }
     }
 
-    public void RefreshSkillIcon(float cost) {
-        if (cost >= this.cost) {
+    public void RefreshSkillIcon(float coin) {
+        if (coin >= cost) {
             if (id != 10) {
                 dimObject.SetActive(false);
             }

@@ -12,7 +12,7 @@ public class UI_Bind_UnitList : UI_Base {
     public void Init(int id) {
         this.id = id;
         sprite.spriteName = DataManager.Instance.GetUnitData(id).res_name;
-        this.label.text = (1).ToString();
+        this.label.text = "1";
     }
 
     public void valueChange(int value) {

@@ -70,7 +70,7 @@ public class UI_Bind_UpgradeList : MonoBehaviour
 
         if (info.upgrade_level == data.max_level)
         {
-            upgradeList.levelLabel.text = string.Format("Lv.Max");
+            upgradeList.levelLabel.text = "Lv.Max";
             upgradeList.priceLabel.text = "-";
         }
         else

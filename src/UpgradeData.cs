@@ -5,12 +5,12 @@ public class UpgradeData {
     /// <summary>
     /// The constructor leaves upgrade_price_table and max_level at 0 and value_string_format null.
     /// </summary>
-    public UpgradeData(int id, int g, int gid, string con, int price, float value)
+    public UpgradeData(int id, int tabGroup, int tabGroupId, string contentsName, int price, float value)
     {
         this.id = id;
-        tab_group = g;
-        tab_group_id = gid;
-        contents_name = con;
+        tab_group = tabGroup;
+        tab_group_id = tabGroupId;
+        contents_name = contentsName;
         base_price_crystal = price;
         increment_value = value;
     }

@@ -19,8 +19,8 @@ public class UserInfo
     public int colony_reward_minutePerCrystal;
     public string last_save_time;
     /// <summary>
-    /// Calendar day as year, month and day digits joined without padding. DailyCheck compares
-    /// against it.
+    /// Calendar day as year, two-digit month and two-digit day joined (e.g. 20240305). DailyCheck
+    /// compares against it.
     /// </summary>
     public int daily_checker;
 
